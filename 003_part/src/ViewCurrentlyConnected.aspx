@@ -30,7 +30,7 @@
                   ></asp:TextBox>
             </EditItemTemplate>
             <ItemTemplate>
-              <asp:Label ID="Label1" runat="server" Text='<%# Bind("userid", GetUserLabel(Eval("userid")))%>' 
+              <asp:Label ID="Label1" runat="server" Text='<%# GetUserLabel(Eval("userid")) %>' 
                   ></asp:Label>
             </ItemTemplate>
           </asp:TemplateField>
@@ -43,7 +43,7 @@
             <AlternatingRowStyle BackColor="#F7F7F7" />
         </asp:GridView>
         <asp:SqlDataSource ID="dsConnectedUsers" runat="server" ConnectionString="<%$ ConnectionStrings:ESDBConnectionString %>"
-          SelectCommand="">
+          ProviderName="<%$ ConnectionStrings:ESDBConnectionString.ProviderName %>" SelectCommand="">
         </asp:SqlDataSource>
 
         <br />
@@ -62,8 +62,7 @@
               <asp:TextBox ID="TextBox1" runat="server" Text='<%# Bind("sessionid") %>' ></asp:TextBox>
             </EditItemTemplate>
             <ItemTemplate>
-              <asp:Label ID="Label1" runat="server" Text='<%# Bind("sessionid", 
-                  GetSessionLabel(Eval("sessionid")))%>' ></asp:Label>
+              <asp:Label ID="Label1" runat="server" Text='<%# GetSessionLabel(Eval("sessionid")) %>' ></asp:Label>
             </ItemTemplate>
           </asp:TemplateField>
           <asp:BoundField DataField="UserID" HeaderText="User"></asp:BoundField>
@@ -76,7 +75,7 @@
             <AlternatingRowStyle BackColor="#F7F7F7" />
         </asp:GridView>
         <asp:SqlDataSource ID="dsConnectedSessions" runat="server" ConnectionString="<%$ ConnectionStrings:ESDBConnectionString %>"
-          SelectCommand="">
+          ProviderName="<%$ ConnectionStrings:ESDBConnectionString.ProviderName %>" SelectCommand="">
         </asp:SqlDataSource>
     
 

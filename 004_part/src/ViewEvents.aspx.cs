@@ -110,7 +110,7 @@ public partial class ViewEvents : System.Web.UI.Page
                 {
                     // MySQL takes the row count as a trailing LIMIT; other servers take it as TOP
                     // right after SELECT.
-                    if ( ESDBConnection.ServerType == ESDBConnection.DatabaseServerType.MySqlServer )
+                    if ( ESDBConnection.ServerType == ESDBConnection.DatabaseServerType.MYSQL )
                     {
                         dsEvents.SelectCommand = "SELECT ID, UserID, MachineID, ComponentID, EventID, EventParam1, EventParam2, EventParam3, EventParam4, EventTime FROM events $ORDERBY$ LIMIT $100$";
                         dsEvents.SelectCommand = dsEvents.SelectCommand.Replace("$100$", tbMostRecent.Text);
@@ -169,6 +169,22 @@ public partial class ViewEvents : System.Web.UI.Page
     protected void cbLogType_SelectedIndexChanged(object sender, EventArgs e)
     {
         ShowViews();
+
+        // Index 0 is "By Date", matching the ListItem order in the markup; reordering those items
+        // swaps these branches.
+        if (cbLogType.SelectedIndex == 0)
+        {
+            btnSubmit.Visible = true;
+            btnEndDate.Visible = false;
+            // Error labels are cleared only when switching to By Date.
+            tlNumberError.Text = "";
+            tlQueryError.Text = "";
+        }
+        else  // Most recent
+        {
+            btnSubmit.Visible = false;
+            btnEndDate.Visible = true;
+        }
     }
 
     protected void ShowViews()
@@ -217,6 +233,11 @@ public partial class ViewEvents : System.Web.UI.Page
     protected string GetSessionLabel(Object inputStatus)
     {
         string retVal;
+        // DataBinder.Eval yields DBNull for a NULL column, whose ToString() is empty, so NULL
+        // and blank parameters render as an empty cell without a link.
+        if (inputStatus.ToString().Length <= 0)
+            return "";
+
         // The value appears both in the query string and as the link text.
         retVal = "<a href = \"ViewSessionDetail.aspx?cp=ViewEvents&si=" + inputStatus.ToString() + "\">" + inputStatus.ToString() + "</a>"; 
         return retVal;

@@ -176,7 +176,7 @@ public class ViewMachineDetail : System.Web.UI.Page, IRequiresSessionState
 
     protected void ReadRecords(string strMachineID)
     {
-        dsInstallations.SelectCommand = "SELECT UserID, ProductID, ProductVersion, ComponentID, ComponentVersion from installations where machineid = @MachineID ORDER BY ProductId, ProductVersion, ComponentId, ComponentVersion";
+        dsInstallations.SelectCommand = "SELECT UserID, ProductID, ProductVersion, ComponentID, ComponentVersion from installations where machineid = ? ORDER BY ProductId, ProductVersion, ComponentId, ComponentVersion";
         // Clearing first keeps a second call on the same request from adding a duplicate
         // @MachineID parameter.
         dsInstallations.SelectParameters.Clear();

@@ -72,7 +72,7 @@ public class ViewSessionDetail : System.Web.UI.Page, System.Web.SessionState.IRe
 
 
         // create sitepath
-        mapSitePath.Text = "<a href=\"default.aspx\">Home</a> &gt; ";
+        mapSitePath.Text = "<a href=\"Default.aspx\">Home</a> &gt; ";
         if (strPreviousPage == "ViewCurrentlyConnected")
         {
             mapSitePath.Text += "<a href=\"ViewCurrentlyConnected.aspx#sessions\">View Currently Connected Details</a>";
@@ -95,7 +95,7 @@ public class ViewSessionDetail : System.Web.UI.Page, System.Web.SessionState.IRe
         // Column aliases become the grid's header text, because the grid auto-generates its
         // columns. This replaces the markup's default query, which has no filter and would list
         // every event.
-        dsEvents.SelectCommand = "SELECT UserID as 'User', ComponentID as 'Component', EventID as 'Event', EventParam1 AS 'Parameter 1', EventParam2 AS 'Parameter 2', EventParam3 AS 'Parameter 3', EventParam4 AS 'Parameter 4', EventTime as 'Time' FROM events WHERE EventParam1 = @SessionID";
+        dsEvents.SelectCommand = "SELECT UserID as 'User', ComponentID as 'Component', EventID as 'Event', EventParam1 AS 'Parameter 1', EventParam2 AS 'Parameter 2', EventParam3 AS 'Parameter 3', EventParam4 AS 'Parameter 4', EventTime as 'Time' FROM events WHERE EventParam1 = ?";
         dsEvents.SelectParameters.Clear();
         // The session identifier is passed as a parameter, not spliced into the SQL text. Clearing
         // first stops a second call from adding a duplicate "SessionID" parameter.

@@ -56,7 +56,7 @@ public partial class ViewInstallationList : System.Web.UI.Page
     {
 
       //Create the SQL Statement
-      dsInstallations.SelectCommand = "SELECT distinct machineid as 'Machine',InstallationTime As 'Installation Date' from installations where productid = @productid";
+      dsInstallations.SelectCommand = "SELECT distinct machineid as 'Machine',InstallationTime As 'Installation Date' from installations where productid = ?";
       // Cleared first so each call leaves exactly one productid parameter.
       dsInstallations.SelectParameters.Clear();
       dsInstallations.SelectParameters.Add(new Parameter("productid", TypeCode.String, strProductid));

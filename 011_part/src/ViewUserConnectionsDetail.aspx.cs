@@ -38,7 +38,7 @@ public partial class ViewUserConnectionsDetail : System.Web.UI.Page
         }
 
         // show path
-        mapSitePath.Text = "<a href=\"default.aspx\">Home</a> &gt; ";
+        mapSitePath.Text = "<a href=\"Default.aspx\">Home</a> &gt; ";
         if (strCalleePage == "ViewCurrentlyConnected")
         {
             mapSitePath.Text += "<a href=\"ViewCurrentlyConnected.aspx#users\">View Currently Connected Details</a>";
