@@ -175,4 +175,33 @@ public class SiteTests
         Assert.Contains("Maintenance work complete.", browser.Post("tbMachine", "r" + id, "cbProduct", product, "btnCleanupinstallation", "OK"));
         Assert.DoesNotContain("<td>FTP</td>", browser.Get("ViewMachineDetail.aspx?mi=r" + id));
     }
+
+    [Fact]
+    public void UsageShowsRowsAndServesTheChart()
+    {
+        string component = "Usage" + id;
+        string start = DateTime.Now.AddSeconds(-3).ToString("yyyy-MM-dd HH:mm:ss");
+        Event("Connected", component, "w" + id);
+        System.Threading.Thread.Sleep(1100);
+        browser.Get("ViewUsage.aspx");
+        string page = browser.Post("comboboxComponentList", component, "tbDate1", start, "tbDate2", DateTime.Now.AddMinutes(1).ToString("yyyy-MM-dd HH:mm:ss"),
+            "tbInterval", "1", "cbIntervalType", "Seconds", "checkboxOmitEmptySlices", "on", "btnSubmit", "Submit");
+        Assert.Contains("<td>1</td>", page);
+        AssertChartServed(page);
+
+        page = browser.Post("comboboxComponentList", component, "tbDate1", "2001-01-01 00:00:00", "tbDate2", "2001-01-01 03:00:00",
+            "tbInterval", "1", "cbIntervalType", "Hours", "checkboxOmitEmptySlices", "on", "btnSubmit", "Submit");
+        Assert.DoesNotContain("<td>", page);
+        AssertChartServed(page);
+    }
+
+    void AssertChartServed(string page)
+    {
+        var src = System.Text.RegularExpressions.Regex.Match(page, "<img id=\"chartUsage\" src=\"/(ChartImages/[^\"]+)\"");
+        Assert.True(src.Success, page);
+        var response = new System.Net.Http.HttpClient().GetAsync(site.BaseUrl + src.Groups[1].Value).Result;
+        Assert.Equal("image/png", response.Content.Headers.ContentType.MediaType);
+        using (var image = System.Drawing.Image.FromStream(response.Content.ReadAsStreamAsync().Result))
+            Assert.Equal(600, image.Width);
+    }
 }

@@ -41,8 +41,9 @@ public class ViewUsage : System.Web.UI.Page, IRequiresSessionState
         DateTime dtDateOne = DateTime.Now.Subtract(tsSpan);
 
         chartUsage.Theme = JalriVia.Theme.Black;
-        chartUsage.Series[0].Type = JalriVia.ChartType.Column;
-        chartUsage.Series[0].Style.Type = JalriVia.Style.FillType.Hatch90;
+        chartUsage.Series[0].Type = JalriVia.ChartType.Bar;
+        chartUsage.Series[0].Style.Type = JalriVia.Style.FillType.Hatch;
+        chartUsage.Series[0].Style.HatchStyle = System.Drawing.Drawing2D.HatchStyle.Vertical;
         chartUsage.ShowDataLabel = true;
         chartUsage.XAxis.RotateLabels = true;
 

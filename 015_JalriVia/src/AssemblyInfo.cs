@@ -28,7 +28,7 @@ using System.Security.Permissions;
 
 [assembly: CLSCompliant( true )]
 
-[assembly: UnverifiableCode()]
+[module: UnverifiableCode()]
 [assembly: SecurityPermission( 
 	SecurityAction.RequestMinimum, 
 	UnmanagedCode=false, 

@@ -11,7 +11,7 @@ namespace JalriVia
 
 	public enum VerticalAlign {Bottom, Middle, Top}
 
-	public enum Theme {Default,GrayScale,Blues,Greens,Oranges}
+	public enum Theme {Default,GrayScale,Blues,Greens,Oranges,Black}
 
 	/// <summary>
 	/// The Null variants are separate line types from Line and SmoothLine.

@@ -175,7 +175,7 @@ namespace JalriVia
 				{
 					// A solid swatch is filled with the series line colour rather than the style's
 					// brush.
-					Color color = g.GetNearestColor(lsp.style.LineColor);
+					Color color = lsp.style.LineColor;
 					Brush brush = new SolidBrush(color);
 					try
 					{

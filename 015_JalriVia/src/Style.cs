@@ -313,7 +313,7 @@ namespace JalriVia
 		internal Pen CreatePen(Graphics graphics) { return CreatePen(graphics, LineColor); }
 		internal Pen CreatePen(Graphics graphics, Color col)
 		{
-			Pen p = new Pen(graphics.GetNearestColor(col), LineWidth);
+			Pen p = new Pen(col, LineWidth);
 			p.StartCap   = LineStartCap;
 			p.EndCap     = LineEndCap;
 			p.DashStyle  = LineDashStyle;
@@ -322,8 +322,8 @@ namespace JalriVia
 
 		internal Brush CreateBrush(Graphics g, Rectangle rect)
 		{
-			Color c = g.GetNearestColor(FillColor);
-			Color a = g.GetNearestColor(FillColorAlternate);
+			Color c = FillColor;
+			Color a = FillColorAlternate;
 			
 			switch(this.Type)
 			{
