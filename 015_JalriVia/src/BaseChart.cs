@@ -91,6 +91,34 @@ namespace JalriVia
 		}
 
 		/// <summary>
+		/// The sum at a slot of the earlier series of this one's type and axis group.
+		/// </summary>
+		protected double StackBelow(int index)
+		{
+			double sum = 0;
+			foreach(Series series in _chart.Series)
+			{
+				if(series == _series)
+					break;
+				if(series.Type == _series.Type && series.Group == _series.Group && index < series.Data.Count && !series.Data[index].IsNull)
+					sum += series.Data[index].Value;
+			}
+			return sum;
+		}
+
+		protected void GetStackedRange(ref double min, ref double max)
+		{
+			for(int i = 0; i < _series.Data.Count; i++)
+			{
+				if(_series.Data[i].IsNull)
+					continue;
+				double below = StackBelow(i);
+				min = Math.Min(min, Math.Min(below, below + _series.Data[i].Value));
+				max = Math.Max(max, Math.Max(below, below + _series.Data[i].Value));
+			}
+		}
+
+		/// <summary>
 		/// While set, the chart paints with this style instead of its own (the shadow pass).
 		/// </summary>
 		internal Style ShadowStyle

@@ -267,7 +267,7 @@ namespace JalriVia.Canvas
 		}
 
 		/// <summary>
-		/// The label of slot i, from the first series with a point there; turned a quarter turn,
+		/// The label of slot i, from the first series with a labelled point there; turned a quarter turn,
 		/// reading upwards, when the axis has RotateLabels.
 		/// </summary>
 		static Label XLabel(ChartEngine chart, int index)
@@ -278,7 +278,7 @@ namespace JalriVia.Canvas
 					continue;
 				string text = chart.GetXLabel(chart.XAxis, series.Data[index]);
 				if(text == null)
-					return null;
+					continue;
 				Label label = new Label(text);
 				label.Font = chart.XAxis.Font;
 				label.Color = chart.XAxis.LabelColor;

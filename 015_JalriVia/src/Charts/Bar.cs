@@ -48,4 +48,30 @@ namespace JalriVia.Charts
 				g.DrawRectangle(pen, r);
 		}
 	}
+
+	/// <summary>
+	/// One bar per slot, BarWidth of it; each series' bar stands on those of the earlier
+	/// StackedBar series.
+	/// </summary>
+	public class StackedBar : Bar
+	{
+		public StackedBar(ChartEngine chart, Series series) : base(chart, series) {}
+
+		internal override void GetValueRange(ref double min, ref double max) { GetStackedRange(ref min, ref max); }
+
+		protected override void DrawData(Graphics g, Rectangle rect)
+		{
+			float slot = SlotWidth(rect);
+			for(int i = 0; i < Series.Data.Count; i++)
+			{
+				DataPoint point = Series.Data[i];
+				if(point.IsNull)
+					continue;
+				float left = rect.Left + i * slot + slot * (1 - Chart.BarWidth) / 2;
+				float low = ValueToY(rect, StackBelow(i)), high = ValueToY(rect, StackBelow(i) + point.Value);
+				DrawBar(g, point, RectangleF.FromLTRB(left, Math.Min(low, high), left + slot * Chart.BarWidth, Math.Max(low, high)));
+				AddLabelAnchor(new PointF(left + slot * Chart.BarWidth / 2, high), point);
+			}
+		}
+	}
 }

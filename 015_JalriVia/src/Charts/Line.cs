@@ -1,11 +1,14 @@
 using System;
 using System.Collections;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 
 namespace JalriVia.Charts
 {
 	/// <summary>
 	/// A line through the points at the centres of their slots; a null point breaks the line.
+	/// The line and area charts share this walk over the points: each run of points is drawn
+	/// between its upper values (High) and lower values (Low).
 	/// </summary>
 	public class Line : BaseChart
 	{
@@ -13,31 +16,78 @@ namespace JalriVia.Charts
 
 		public override bool RenderLegendAsSolidBrush { get { return true; } }
 
+		/// <summary>
+		/// A curve through the points rather than straight segments.
+		/// </summary>
+		protected virtual bool Smooth { get { return false; } }
+
+		/// <summary>
+		/// Null points are passed over and the line joins their neighbours.
+		/// </summary>
+		protected virtual bool BridgeNulls { get { return false; } }
+
+		protected virtual double High(int index, DataPoint point) { return point.Value; }
+
+		protected virtual double Low(int index, DataPoint point)
+		{
+			return Math.Max(Series.AxisMinValue, Math.Min(0, Series.AxisMaxValue));
+		}
+
 		protected override void DrawData(Graphics g, Rectangle rect)
 		{
-			ArrayList run = new ArrayList();
+			ArrayList highs = new ArrayList(), lows = new ArrayList();
 			for(int i = 0; i < Series.Data.Count; i++)
 			{
 				DataPoint point = Series.Data[i];
 				if(point.IsNull)
 				{
-					DrawRun(g, run);
-					run.Clear();
+					if(!BridgeNulls)
+					{
+						DrawRun(g, (PointF[])highs.ToArray(typeof(PointF)), (PointF[])lows.ToArray(typeof(PointF)));
+						highs.Clear();
+						lows.Clear();
+					}
 					continue;
 				}
-				PointF at = new PointF(SlotCenter(rect, i), ValueToY(rect, point.Value));
-				run.Add(at);
-				AddLabelAnchor(at, point);
+				float x = SlotCenter(rect, i);
+				PointF high = new PointF(x, ValueToY(rect, High(i, point)));
+				highs.Add(high);
+				lows.Add(new PointF(x, ValueToY(rect, Low(i, point))));
+				AddLabelAnchor(high, point);
 			}
-			DrawRun(g, run);
+			DrawRun(g, (PointF[])highs.ToArray(typeof(PointF)), (PointF[])lows.ToArray(typeof(PointF)));
 		}
 
-		protected void DrawRun(Graphics g, ArrayList run)
+		protected virtual void DrawRun(Graphics g, PointF[] highs, PointF[] lows)
 		{
-			if(run.Count < 2)
+			if(highs.Length < 2)
 				return;
 			using(Pen pen = StyleOf(Series.Data[0]).CreatePen(g))
-				g.DrawLines(pen, (PointF[])run.ToArray(typeof(PointF)));
+			{
+				if(Smooth)
+					g.DrawCurve(pen, highs);
+				else
+					g.DrawLines(pen, highs);
+			}
 		}
+	}
+
+	public class SmoothLine : Line
+	{
+		public SmoothLine(ChartEngine chart, Series series) : base(chart, series) {}
+		protected override bool Smooth { get { return true; } }
+	}
+
+	public class NullLine : Line
+	{
+		public NullLine(ChartEngine chart, Series series) : base(chart, series) {}
+		protected override bool BridgeNulls { get { return true; } }
+	}
+
+	public class NullSmoothLine : Line
+	{
+		public NullSmoothLine(ChartEngine chart, Series series) : base(chart, series) {}
+		protected override bool Smooth { get { return true; } }
+		protected override bool BridgeNulls { get { return true; } }
 	}
 }
