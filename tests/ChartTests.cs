@@ -10,8 +10,8 @@ using Xunit;
 
 public class ChartTests
 {
-    static readonly Color Red = Color.FromArgb(255, 0, 0);
-    static readonly Color Green = Color.FromArgb(0x30, 0xb0, 0x30);
+    public static readonly Color Red = Color.FromArgb(255, 0, 0);
+    public static readonly Color Green = Color.FromArgb(0x30, 0xb0, 0x30);
 
     public static string Message(string key)
     {

@@ -7,8 +7,6 @@ using static ChartTests;
 
 public class ChartTypeTests
 {
-    static readonly Color Red = Color.FromArgb(255, 0, 0);
-    static readonly Color Green = Color.FromArgb(0x30, 0xb0, 0x30);
     static readonly Color Blue = Color.FromArgb(0, 0, 255);
 
     static ChartEngine Chart(ChartType type, params double?[][] series)

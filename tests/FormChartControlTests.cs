@@ -14,7 +14,7 @@ public class FormChartControlTests
             control.Series[0].Data.Add(new DataPoint(3, "Mon"));
             control.Series[0].Data.Add(new DataPoint(5, "Tue"));
             control.DrawToBitmap(bitmap, new Rectangle(0, 0, 300, 200));
-            Assert.Equal(2, ChartTests.ColumnRuns(bitmap, Color.FromArgb(255, 0, 0)).Count);
+            Assert.Equal(2, ChartTests.ColumnRuns(bitmap, ChartTests.Red).Count);
         }
     }
 }

@@ -20,16 +20,8 @@ namespace JalriVia.Charts
 			Array.Reverse(lows);
 			using(GraphicsPath path = new GraphicsPath())
 			{
-				if(Smooth)
-				{
-					path.AddCurve(highs);
-					path.AddCurve(lows);
-				}
-				else
-				{
-					path.AddLines(highs);
-					path.AddLines(lows);
-				}
+				AddEdge(path, highs);
+				AddEdge(path, lows);
 				path.CloseFigure();
 				Style style = StyleOf(Series.Data[0]);
 				using(Brush brush = style.CreateBrush(g, Rectangle.Round(path.GetBounds())))

@@ -62,13 +62,23 @@ namespace JalriVia.Charts
 		{
 			if(highs.Length < 2)
 				return;
+			using(GraphicsPath path = new GraphicsPath())
 			using(Pen pen = StyleOf(Series.Data[0]).CreatePen(g))
 			{
-				if(Smooth)
-					g.DrawCurve(pen, highs);
-				else
-					g.DrawLines(pen, highs);
+				AddEdge(path, highs);
+				g.DrawPath(pen, path);
 			}
+		}
+
+		/// <summary>
+		/// Adds one edge of a run to the path: a curve when Smooth, else straight segments.
+		/// </summary>
+		protected void AddEdge(GraphicsPath path, PointF[] points)
+		{
+			if(Smooth)
+				path.AddCurve(points);
+			else
+				path.AddLines(points);
 		}
 	}
 
