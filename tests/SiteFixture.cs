@@ -44,6 +44,19 @@ public class SiteFixture : IDisposable
         throw new Exception("the site did not start");
     }
 
+    /// <summary>The number of clients connected to the site's database, this query's own included.</summary>
+    public int DatabaseConnections()
+    {
+        var info = new ProcessStartInfo("mariadb", "--socket=" + Path.Combine(dataDir, "mariadb.sock") + " -u root -N -e \"SHOW STATUS LIKE 'Threads_connected'\"")
+            { UseShellExecute = false, RedirectStandardOutput = true };
+        using (var mariadb = Process.Start(info))
+        {
+            string output = mariadb.StandardOutput.ReadToEnd();
+            mariadb.WaitForExit();
+            return int.Parse(output.Split('\t')[1].Trim());
+        }
+    }
+
     public void Dispose()
     {
         Process.Start("kill", "-TERM " + server.Id).WaitForExit();

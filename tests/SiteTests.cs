@@ -88,9 +88,12 @@ public class SiteTests
     public void EventsMostRecentListsNewestAndRejectsBadCount()
     {
         Event("Connected", "HostExplorer", "h" + id);
+        Event("Connected", "HostExplorer", "h%26" + id, "u%26" + id);
         string page = browser.Get("ViewEvents.aspx");
         Assert.Contains("value=\"20\"", page);
         Assert.Contains("si=h" + id, page);
+        Assert.Contains("si=h%26" + id + "\">h&amp;" + id + "</a>", page);
+        Assert.Contains("ui=u%26" + id + "\">u&amp;" + id + "</a>", page);
 
         page = browser.Post("tbMostRecent", "0", "Button1", "Submit");
         Assert.Contains("Please enter a valid number.", page);
@@ -104,14 +107,19 @@ public class SiteTests
     public void EventsByDateFiltersAndRejectsUnreadableDate()
     {
         Event("Connected", "HostExplorer", "i" + id);
+        Event("Connected", "HostExplorer", "j" + id);
         browser.Get("ViewEvents.aspx");
         string page = browser.Post("__EVENTTARGET", "cbLogType", "cbLogType", "By Date");
+        Assert.True(page.IndexOf("si=i" + id) < page.IndexOf("si=j" + id), "the grid is read for the date view, oldest first");
         Assert.Contains("id=\"tbStartDate\"", page);
         Assert.Contains("id=\"btnSubmit\"", page);
         Assert.DoesNotContain("id=\"btnEndDate\"", page);
 
         page = browser.Post("cbLogType", "By Date", "tbStartDate", DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd"),
             "tbEndDate", DateTime.Now.AddDays(1).ToString("yyyy-MM-dd"), "btnSubmit", "Submit");
+        Assert.Contains("si=i" + id, page);
+        page = browser.Post("cbLogType", "By Date", "tbStartDate", DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd"),
+            "tbEndDate", DateTime.Now.ToString("yyyy-MM-dd"), "btnSubmit", "Submit");
         Assert.Contains("si=i" + id, page);
         page = browser.Post("cbLogType", "By Date", "tbStartDate", "2001-01-01", "tbEndDate", "2001-01-02", "btnSubmit", "Submit");
         Assert.DoesNotContain("si=i" + id, page);
@@ -146,6 +154,10 @@ public class SiteTests
     [Fact]
     public void RegisteredUserShowsInUsers()
     {
+        int connections = site.DatabaseConnections();
+        for (int i = 0; i < 3; i++)
+            browser.Get("RegisterUser.aspx?ui=dom%5Cc" + i + id + "&un=Name&d=dom");
+        Assert.True(site.DatabaseConnections() <= connections, "each registration closes its connection");
         Assert.Contains("Logged user registration of dom\\v" + id, browser.Get("RegisterUser.aspx?ui=dom%5Cv" + id + "&un=Name" + id + "&d=dom"));
         Assert.Contains("<td>dom\\v" + id + "</td><td>Name" + id + "</td><td>dom</td>", browser.Get("ViewUsers.aspx"));
     }
@@ -193,6 +205,11 @@ public class SiteTests
             "tbInterval", "1", "cbIntervalType", "Hours", "checkboxOmitEmptySlices", "on", "btnSubmit", "Submit");
         Assert.DoesNotContain("<td>", page);
         AssertChartServed(page);
+
+        page = browser.Post("comboboxComponentList", component, "tbDate1", "not a date", "tbDate2", "2001-01-01 03:00:00",
+            "tbInterval", "1", "cbIntervalType", "Hours", "checkboxOmitEmptySlices", "on", "btnSubmit", "Submit");
+        Assert.Contains("id=\"tbDate1\"", page);
+        Assert.DoesNotContain("<td>", page);
     }
 
     void AssertChartServed(string page)

@@ -31,8 +31,9 @@ public partial class _Default : System.Web.UI.Page
             cmd = new OdbcCommand(sqlStmt, conn);
             reader = cmd.ExecuteReader();
 
-            // A count of zero is shown as plain text with no link to the detail page.
-            if (reader.HasRows && reader[0].ToString() != "0")
+            // A count of zero is shown as plain text with no link to the detail page. Read() moves
+            // onto the count row before its column is read.
+            if (reader.Read() && reader[0].ToString() != "0")
             {
                 labelCurrentlyRunningSessions.Text = "<a href=\"ViewCurrentlyConnected.aspx#sessions\">" + reader[0].ToString() + "</a>";
             }

@@ -24,13 +24,13 @@ public partial class ViewCurrentlyConnected : System.Web.UI.Page
 
     protected void gvUsers_Sorting(object sender, GridViewSortEventArgs e)
     {
-        // This query returns User, Connected At and Component columns, while the grid binds userid
-        // and MachineID, so the bound fields differ from Page_Load's query.
-        dsConnectedUsers.SelectCommand = "SELECT DISTINCT userid as 'User', Connected as 'Connected At', ComponentID as Component FROM sessionstate INNER JOIN events ON sessionstate.sessionid = events.eventparam1 WHERE (state = 2) ORDER BY " + SafeSortExpression(e.SortExpression, "Userid");
+        // The same columns as Page_Load's query, which the grid binds.
+        dsConnectedUsers.SelectCommand = "SELECT DISTINCT userid,Machineid FROM sessionstate INNER JOIN events ON sessionstate.sessionid = events.eventparam1 WHERE (state = 2) ORDER BY " + SafeSortExpression(e.SortExpression, "Userid");
 
         // DESC follows the whole ORDER BY, so with a multi-column fallback only the last column is
-        // reversed.
-        if (e.SortDirection == SortDirection.Descending)
+        // reversed. A grid bound through DataSource always reports Ascending, so a second click on
+        // the same column is told apart through view state.
+        if (IsRepeatedSort("gvUsersSort", e.SortExpression))
             dsConnectedUsers.SelectCommand += " DESC";
 
         gvUsers.DataSource = dsConnectedUsers;
@@ -40,11 +40,22 @@ public partial class ViewCurrentlyConnected : System.Web.UI.Page
     protected void gvSessions_Sorting(object sender, GridViewSortEventArgs e)
     {
         dsConnectedSessions.SelectCommand = "SELECT DISTINCT sessionid, UserId, MachineId, ComponentID FROM sessionstate INNER JOIN events ON sessionstate.sessionid = events.eventparam1 WHERE (state = 2) ORDER BY " + SafeSortExpression(e.SortExpression, "UserId,MachineId,ComponentId");
-        if (e.SortDirection == SortDirection.Descending)
+        if (IsRepeatedSort("gvSessionsSort", e.SortExpression))
             dsConnectedSessions.SelectCommand += " DESC";
 
         gvSessions.DataSource = dsConnectedSessions;
         gvSessions.DataBind();
+    }
+
+    /// <summary>
+    /// True when the same column was sorted ascending last time; the next click then sorts it
+    /// ascending again.
+    /// </summary>
+    private bool IsRepeatedSort(string key, string sortExpression)
+    {
+        bool repeated = (ViewState[key] as string) == sortExpression;
+        ViewState[key] = repeated ? null : sortExpression;
+        return repeated;
     }
 
     /// <summary>

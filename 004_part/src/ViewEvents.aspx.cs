@@ -66,6 +66,9 @@ public partial class ViewEvents : System.Web.UI.Page
                     try
                     {
                         DateTime newTime = Convert.ToDateTime(tbEndDate.Text);
+                        // A date without a time stands for the whole day, up to 23:59:59.
+                        if (newTime.TimeOfDay == TimeSpan.Zero)
+                            newTime = newTime.AddDays(1).AddSeconds(-1);
                         dsEvents.SelectCommand += ESDBConnection.TimeAsString(newTime);
                     }
                     catch ( FormatException )
@@ -185,6 +188,9 @@ public partial class ViewEvents : System.Web.UI.Page
             btnSubmit.Visible = false;
             btnEndDate.Visible = true;
         }
+
+        // Page_Load read the grid for the view shown before the change, so it is read again.
+        ReadRecords();
     }
 
     protected void ShowViews()
@@ -238,15 +244,15 @@ public partial class ViewEvents : System.Web.UI.Page
         if (inputStatus.ToString().Length <= 0)
             return "";
 
-        // The value appears both in the query string and as the link text.
-        retVal = "<a href = \"ViewSessionDetail.aspx?cp=ViewEvents&si=" + inputStatus.ToString() + "\">" + inputStatus.ToString() + "</a>"; 
+        // The value is URL-encoded in the query string and HTML-encoded as the link text.
+        retVal = "<a href = \"ViewSessionDetail.aspx?cp=ViewEvents&si=" + HttpUtility.UrlEncode(inputStatus.ToString()) + "\">" + HttpUtility.HtmlEncode(inputStatus.ToString()) + "</a>"; 
         return retVal;
     }
 
     protected string GetUserLabel(Object inputStatus)
     {
         string retVal;
-        retVal = "<a href = \"ViewUserConnectionsDetail.aspx?cp=ViewEvents&ui=" + inputStatus.ToString() + "\">" + inputStatus.ToString() + "</a>"; 
+        retVal = "<a href = \"ViewUserConnectionsDetail.aspx?cp=ViewEvents&ui=" + HttpUtility.UrlEncode(inputStatus.ToString()) + "\">" + HttpUtility.HtmlEncode(inputStatus.ToString()) + "</a>"; 
         return retVal;
     }
 }

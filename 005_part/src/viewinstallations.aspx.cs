@@ -71,7 +71,10 @@ public partial class ViewInstallations : System.Web.UI.Page
 
 
             // Gets rid of system resources.
-            DBRow.Dispose();
+            if (DBRow != null)
+            {
+                DBRow.Dispose();
+            }
             Conn.Dispose();
         }
 

@@ -75,9 +75,22 @@ public class ViewUsage : System.Web.UI.Page, IRequiresSessionState
         if (0 == tbInterval.Text.Length)
             return;
 
-        dtDateOne = Convert.ToDateTime(tbDate1.Text);
-        dtDateTwo = Convert.ToDateTime(tbDate2.Text);
-        int iTimeInc = Convert.ToInt32(tbInterval.Text);
+        int iTimeInc;
+        try
+        {
+            dtDateOne = Convert.ToDateTime(tbDate1.Text);
+            dtDateTwo = Convert.ToDateTime(tbDate2.Text);
+            iTimeInc = Convert.ToInt32(tbInterval.Text);
+        }
+        catch (FormatException)
+        {
+            // An unreadable date or interval builds no report, as an empty interval does.
+            return;
+        }
+        catch (OverflowException)
+        {
+            return;
+        }
 
         // The interval is turned into seconds: 2 Hours gives 7200, 15 Minutes gives 900; any other
         // unit keeps the entered number as seconds.

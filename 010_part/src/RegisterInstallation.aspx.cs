@@ -62,43 +62,47 @@ public partial class RegisterInstallation : System.Web.UI.Page
         }
 
         DBConnection.Open();
+        try
+        {
+            for (int i = 0; i < strComponent.GetLength(0); i++)
+            {          
+                Response.Write("<br/>");
 
-        for (int i = 0; i < strComponent.GetLength(0); i++)
-        {          
-            Response.Write("<br/>");
+                if (strUninstall == null || strUninstall.Length == 0)
+                {
+                    strSQL = "INSERT INTO Installations (MachineID, UserID, ProductID, ProductVersion, ComponentID, ComponentVersion, InstallationTime) VALUES (?, ?, ?, ?, ?, ?, ?)";
+                    sqlValues = new string[] { strMachineID[0], strUserID[0], strProduct[0], strProductVersion[0], strComponent[i], strComponentVersion[i], ESDBConnection.TimeAsString(tNow) };
+                }
+                else
+                {
+                    strSQL = "DELETE FROM Installations WHERE componentid = ? and userid = ? AND machineid = ?";
+                    sqlValues = new string[] { strComponent[i], strUserID[0], strMachineID[0] };
+                }
 
-            if (strUninstall == null || strUninstall.Length == 0)
-            {
-                strSQL = "INSERT INTO Installations (MachineID, UserID, ProductID, ProductVersion, ComponentID, ComponentVersion, InstallationTime) VALUES (?, ?, ?, ?, ?, ?, ?)";
-                sqlValues = new string[] { strMachineID[0], strUserID[0], strProduct[0], strProductVersion[0], strComponent[i], strComponentVersion[i], ESDBConnection.TimeAsString(tNow) };
+                OdbcCommand command = new OdbcCommand();
+                command.CommandText = strSQL;
+                command.Connection = DBConnection;
+                foreach (string value in sqlValues)
+                {
+                    command.Parameters.AddWithValue("?", value);
+                }
+                Object result;
+
+                result = command.ExecuteNonQuery(); // Return value is the number of rows affected
+
+                result.ToString();
+
+
+                command.Dispose();
+
+                Response.Write("&nbsp;&nbsp;&nbsp;&nbsp;Logged component installation of " + HttpUtility.HtmlEncode(strComponent[i]) + "(Version:" + HttpUtility.HtmlEncode(strComponentVersion[i]) + ")");
+                Response.Write("<br>HEMS:RESULT:OK<br/>");
             }
-            else
-            {
-                strSQL = "DELETE FROM Installations WHERE componentid = ? and userid = ? AND machineid = ?";
-                sqlValues = new string[] { strComponent[i], strUserID[0], strMachineID[0] };
-            }
-
-            OdbcCommand command = new OdbcCommand();
-            command.CommandText = strSQL;
-            command.Connection = DBConnection;
-            foreach (string value in sqlValues)
-            {
-                command.Parameters.AddWithValue("?", value);
-            }
-            Object result;
-
-            result = command.ExecuteNonQuery(); // Return value is the number of rows affected
-
-            result.ToString();
-
-
-            command.Dispose();
-
-            Response.Write("&nbsp;&nbsp;&nbsp;&nbsp;Logged component installation of " + HttpUtility.HtmlEncode(strComponent[i]) + "(Version:" + HttpUtility.HtmlEncode(strComponentVersion[i]) + ")");
-            Response.Write("<br>HEMS:RESULT:OK<br/>");
         }
-
-        DBConnection.Dispose();
+        finally
+        {
+            DBConnection.Dispose();
+        }
     }
     
     /// <summary>
@@ -114,19 +118,22 @@ public partial class RegisterInstallation : System.Web.UI.Page
 
         OdbcCommand command = new OdbcCommand();
         DBConnection.Open();
+        try
+        {
+            command.CommandText = strSQL;
+            command.Connection = DBConnection;
+            command.Parameters.AddWithValue("?", strProduct);
+            command.Parameters.AddWithValue("?", strMachine);
+            Object result;
 
+            result = command.ExecuteNonQuery(); // Return value is the number of rows affected
 
-        command.CommandText = strSQL;
-        command.Connection = DBConnection;
-        command.Parameters.AddWithValue("?", strProduct);
-        command.Parameters.AddWithValue("?", strMachine);
-        Object result;
-
-        result = command.ExecuteNonQuery(); // Return value is the number of rows affected
-
-        result.ToString();
-
-        command.Dispose();
-        DBConnection.Dispose();
+            result.ToString();
+        }
+        finally
+        {
+            command.Dispose();
+            DBConnection.Dispose();
+        }
     }
 }

@@ -14,52 +14,64 @@ public partial class RegisterEvent : System.Web.UI.Page
 
         string sql = "SELECT * FROM events WHERE eventid = 'Start Session'";
         DBConn.Open();
-
-        DBCommand = new System.Data.Odbc.OdbcCommand(sql, DBConn);
-        DBReader = DBCommand.ExecuteReader();
-
-        // A second connection is needed because the open reader keeps the first connection busy
-        // until the loop ends.
-        System.Data.Odbc.OdbcConnection UpdateDBConn = new System.Data.Odbc.OdbcConnection(ESDBConnection.DBConnectionString);
-        System.Data.Odbc.OdbcCommand UpdateCommand = new System.Data.Odbc.OdbcCommand(sql, UpdateDBConn);
-        UpdateDBConn.Open();
-
-        DBCommand.Connection = DBConn;
-        
-        // Each "Start Session" event becomes a finished session with made-up times. A start at
-        // 10:00:00 gives Connected 10:00:01, Disconnected 10:30:01 and Ended 10:30:02, with State
-        // 4.
-        while (DBReader.Read())
+        try
         {
-            sql = "INSERT INTO SessionState (SessionID, Started, Connected, Disconnected, Ended, State) VALUES (";
-            sql = sql + "?,";
+            DBCommand = new System.Data.Odbc.OdbcCommand(sql, DBConn);
+            DBReader = DBCommand.ExecuteReader();
 
-            DateTime dtStarted = System.Convert.ToDateTime(DBReader["EventTime"]);
-            // Dates are turned into text using the web server's culture, so the database must be
-            // able to parse that format.
-            sql = sql + "'" + dtStarted + "',";
+            // A second connection is needed because the open reader keeps the first connection busy
+            // until the loop ends.
+            System.Data.Odbc.OdbcConnection UpdateDBConn = new System.Data.Odbc.OdbcConnection(ESDBConnection.DBConnectionString);
+            System.Data.Odbc.OdbcCommand UpdateCommand = new System.Data.Odbc.OdbcCommand(sql, UpdateDBConn);
+            UpdateDBConn.Open();
+            try
+            {
+                DBCommand.Connection = DBConn;
+                
+                // Each "Start Session" event becomes a finished session with made-up times. A start at
+                // 10:00:00 gives Connected 10:00:01, Disconnected 10:30:01 and Ended 10:30:02, with State
+                // 4.
+                while (DBReader.Read())
+                {
+                    sql = "INSERT INTO SessionState (SessionID, Started, Connected, Disconnected, Ended, State) VALUES (";
+                    sql = sql + "?,";
 
-            dtStarted = dtStarted.AddSeconds(1);
-            sql = sql + "'" + dtStarted + "',";
+                    DateTime dtStarted = System.Convert.ToDateTime(DBReader["EventTime"]);
+                    // Dates are turned into text using the web server's culture, so the database must be
+                    // able to parse that format.
+                    sql = sql + "'" + dtStarted + "',";
 
-            dtStarted = dtStarted.AddMinutes(30);
-            sql = sql + "'" + dtStarted + "',";
+                    dtStarted = dtStarted.AddSeconds(1);
+                    sql = sql + "'" + dtStarted + "',";
 
-            dtStarted = dtStarted.AddSeconds(1);
-            sql = sql + "'" + dtStarted + "',";
+                    dtStarted = dtStarted.AddMinutes(30);
+                    sql = sql + "'" + dtStarted + "',";
 
-            sql = sql + "4)";
+                    dtStarted = dtStarted.AddSeconds(1);
+                    sql = sql + "'" + dtStarted + "',";
 
-            UpdateCommand.CommandText = sql;
-            UpdateCommand.Parameters.Clear();
-            // The session ID comes from EventParam1 of the start event, which matches how
-            // Page_Load keys sessions.
-            UpdateCommand.Parameters.AddWithValue("@SessionID", System.Convert.ToString(DBReader["EventParam1"]));
-            UpdateCommand.ExecuteNonQuery().ToString();
+                    sql = sql + "4)";
+
+                    UpdateCommand.CommandText = sql;
+                    UpdateCommand.Parameters.Clear();
+                    // The session ID comes from EventParam1 of the start event, which matches how
+                    // Page_Load keys sessions.
+                    UpdateCommand.Parameters.AddWithValue("@SessionID", System.Convert.ToString(DBReader["EventParam1"]));
+                    UpdateCommand.ExecuteNonQuery().ToString();
+                }
+            }
+            finally
+            {
+                DBReader.Close();
+                UpdateDBConn.Close();
+                UpdateDBConn.Dispose();
+            }
         }
-
-        DBConn.Close();
-        DBConn.Dispose();
+        finally
+        {
+            DBConn.Close();
+            DBConn.Dispose();
+        }
     }
     /// <summary>
     /// Inserts some test data intot he DB.

@@ -32,20 +32,28 @@ public partial class RegisterUser : System.Web.UI.Page
         Response.Write("<br/>");
 
         mysqlconn.Open();
-        connectionString = "INSERT INTO users (UserID, Username, Domain) VALUES (";
-        connectionString += "?,";
-        connectionString += "?,";
-        connectionString += "?";
-        connectionString += ")";
+        try
+        {
+            connectionString = "INSERT INTO users (UserID, Username, Domain) VALUES (";
+            connectionString += "?,";
+            connectionString += "?,";
+            connectionString += "?";
+            connectionString += ")";
 
-        OdbcCommand dbcmd = new OdbcCommand();
-        dbcmd.CommandText = connectionString;
-        dbcmd.Connection = mysqlconn;
-        dbcmd.Parameters.AddWithValue("@UserID", strUserIDValues[0]);
-        dbcmd.Parameters.AddWithValue("@Username", strUserNameValues[0]);
-        dbcmd.Parameters.AddWithValue("@Domain", strDomainValues[0]);
+            OdbcCommand dbcmd = new OdbcCommand();
+            dbcmd.CommandText = connectionString;
+            dbcmd.Connection = mysqlconn;
+            dbcmd.Parameters.AddWithValue("@UserID", strUserIDValues[0]);
+            dbcmd.Parameters.AddWithValue("@Username", strUserNameValues[0]);
+            dbcmd.Parameters.AddWithValue("@Domain", strDomainValues[0]);
 
-        //Execute command
-        dbcmd.ExecuteNonQuery().ToString();
+            //Execute command
+            dbcmd.ExecuteNonQuery().ToString();
+        }
+        finally
+        {
+            mysqlconn.Close();
+            mysqlconn.Dispose();
+        }
     }
 }
