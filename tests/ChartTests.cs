@@ -123,14 +123,18 @@ public class ChartTests
         var table = new DataTable("Usage");
         table.Columns.Add("Slice", typeof(string));
         table.Columns.Add("Count", typeof(double));
-        table.Rows.Add("10:00", 1.0);
-        table.Rows.Add("11:00", DBNull.Value);
-        table.Rows.Add("12:00", 3.0);
+        table.Columns.Add("Fill", typeof(Color));
+        table.Columns.Add("Top", typeof(double));
+        table.Rows.Add("10:00", 1.0, Color.Blue, DBNull.Value);
+        table.Rows.Add("11:00", DBNull.Value, DBNull.Value, DBNull.Value);
+        table.Rows.Add("12:00", 3.0, DBNull.Value, 2.0);
         var ds = new DataSet();
         ds.Tables.Add(table);
         var chart = new ChartEngine { LabelColumnName = "Slice", DataSource = ds };
         chart.Series[0].Type = ChartType.Bar;
         chart.Series[0].DataProviderColumnNames.Value = "Count";
+        chart.Series[0].DataProviderColumnNames.FillColor = "Fill";
+        chart.Series[0].DataProviderColumnNames.Top = "Top";
         var labels = new System.Collections.Generic.List<string>();
         chart.FormatXLabel += (s, e) => { labels.Add(e.Label); return e.Label; };
         chart.FormatYLabel += (s, e) => e.Value.ToString("0.0");
@@ -142,7 +146,9 @@ public class ChartTests
         using (Bitmap b = Render(chart))
         {
             Assert.Contains("12:00", labels);
-            Assert.Equal(2, Runs(b, b.Height - 35, Red).Count);
+            // Each row keeps its own fill; a null colour falls back to the series colour.
+            Assert.NotEmpty(Runs(b, b.Height - 35, Color.Blue));
+            Assert.Contains(Runs(b, b.Height - 35, Red), r => r[1] - r[0] > 20);
         }
     }
 
@@ -198,6 +204,67 @@ public class ChartTests
         using (Bitmap b = Render(chart)) Assert.True(Same(Color.Teal, b.GetPixel(2, 2)));
 
         Assert.Throws<XmlException>(() => chart.ApplyCustomTheme("<Theme><Colour>Red</Colour></Theme>"));
+    }
+
+    [Fact]
+    public void ThemeNumbersReadTheSameInEveryCulture()
+    {
+        var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+        System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            var chart = BarAndLine(new double[] { 1 }, new double[0]);
+            chart.ApplyCustomTheme("<Theme><CanvasStyle><Font>GenericSerif</Font><FontSize>9.5</FontSize></CanvasStyle><BarWidth>0.5</BarWidth></Theme>");
+            Assert.Equal(0.5f, chart.BarWidth);
+            Assert.Equal(9.5f, chart.CanvasStyle.Font.Size);
+        }
+        finally
+        {
+            System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+        }
+    }
+
+    [Fact]
+    public void ImageFillLoadsFromAFileUriAndClearsBackToSolid()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "chart images " + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        try
+        {
+            string file = Path.Combine(dir, "blue tile.png");
+            using (var tile = new Bitmap(4, 4))
+            {
+                using (var g = Graphics.FromImage(tile)) g.Clear(Color.Blue);
+                tile.Save(file, System.Drawing.Imaging.ImageFormat.Png);
+            }
+            var chart = BarAndLine(new double[] { 2 }, new double[0]);
+            chart.Series[0].Style.ImageUri = new Uri(file);
+            using (Bitmap b = Render(chart)) Assert.NotEmpty(Runs(b, b.Height - 40, Color.Blue));
+            chart.Series[0].Style.Image = null;
+            using (Bitmap b = Render(chart)) Assert.NotEmpty(Runs(b, b.Height - 40, Red));
+        }
+        finally
+        {
+            Directory.Delete(dir, true);
+        }
+    }
+
+    [Fact]
+    public void LabelDrawsCentredOnItsPosition()
+    {
+        using (var b = new Bitmap(200, 100))
+        {
+            using (var g = Graphics.FromImage(b))
+            {
+                g.Clear(Color.White);
+                using (var label = new JalriVia.Label("WWWW")) { label.Position = new PointF(100, 50); label.Draw(g); }
+            }
+            bool left = false, right = false, above = false, below = false;
+            for (int x = 0; x < b.Width; x++)
+                for (int y = 0; y < b.Height; y++)
+                    if (b.GetPixel(x, y).R < 128) { left |= x < 98; right |= x > 102; above |= y < 48; below |= y > 52; }
+            Assert.True(left && right && above && below, "text on every side of the position");
+        }
     }
 
     [Fact]

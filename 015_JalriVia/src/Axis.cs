@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Globalization;
 using System.Xml;
 
 namespace JalriVia
@@ -191,10 +192,10 @@ namespace JalriVia
 						case "minortickstep":
 							// Going through the setter means a theme that sets a step also
 							// disables AutoScaleStep and forces minor ticks on.
-							MinorTickStep = Convert.ToDouble( eachNode.InnerText );
+							MinorTickStep = Convert.ToDouble( eachNode.InnerText, CultureInfo.InvariantCulture );
 							break;
 						case "majortickstep":
-							MajorTickStep = Convert.ToDouble( eachNode.InnerText );
+							MajorTickStep = Convert.ToDouble( eachNode.InnerText, CultureInfo.InvariantCulture );
 							break;
 					}
 				}
@@ -222,15 +223,19 @@ namespace JalriVia
 			}
 			try	
 			{
-				fSize = Convert.ToSingle( sFontSize );
+				fSize = Convert.ToSingle( sFontSize, CultureInfo.InvariantCulture );
 			}
 			catch( Exception ex )
 			{
 				throw new XmlException("Could not process element 'FontSize' value '" + sFontSize + "'", ex );
 			}
 	
-			// Without a font element the face is empty and reaches the default branch, so a Font
-			// is built on every call even when the theme names no font.
+			// Without a font element the axis keeps no font of its own and inherits the canvas font.
+			if( sFontFace.Length == 0 )
+			{
+				Font = null;
+				return;
+			}
 			switch( sFontFace.ToLower() )
 			{
 				// These names map to the framework's generic families instead of being looked up

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Xml;
@@ -307,9 +308,9 @@ namespace JalriVia
 			Assembly a = Assembly.GetExecutingAssembly();
 			// The resource name comes from the enum name, so each Theme value needs a matching
 			// embedded XML file.
-			Stream stream = a.GetManifestResourceStream("JalriVia.Themes." + _theme.ToString() + ".xml");
 			XmlDocument doc = new XmlDocument();
-			doc.Load( stream );
+			using( Stream stream = a.GetManifestResourceStream("JalriVia.Themes." + _theme.ToString() + ".xml") )
+				doc.Load( stream );
 
 			LoadThemeFromXmlDocument( doc );
 		}
@@ -371,7 +372,7 @@ namespace JalriVia
 							DataPointsUseSeriesColors = Convert.ToBoolean( eachNode.InnerText );
 							break;
 						case "barwidth":
-							BarWidth = Convert.ToSingle( eachNode.InnerText );
+							BarWidth = Convert.ToSingle( eachNode.InnerText, CultureInfo.InvariantCulture );
 							break;
 						// Unlike axis theme nodes, any unrecognised top-level element stops the
 						// load.

@@ -92,8 +92,6 @@ namespace JalriVia
             this.LineEndCap = LineCap.Flat;
             this.LineDashStyle = DashStyle.Solid;
             this.HatchStyle = HatchStyle.DiagonalCross;
-            // Image is set before Type because the Image setter forces Type to Image; the Type
-            // line after it restores Solid.
             this.Image = null;
             this.ImageWrapMode = WrapMode.Tile;
             this.Type = FillType.Solid;
@@ -214,12 +212,12 @@ namespace JalriVia
 		public Image Image
 		{
 			get { return _image; }
-			// Assigning Image always switches Type to FillType.Image, even when the value is null,
-			// so Image must be set before Type wherever both are set.
+			// Assigning an image switches Type to FillType.Image; clearing it leaves Image for Solid.
 			set { 
 				_image = value;
 				// setting the Image, sets the type to Image
-					Type = FillType.Image;
+				if (value != null) Type = FillType.Image;
+				else if (Type == FillType.Image) Type = FillType.Solid;
 			}
 		}
 
@@ -231,12 +229,12 @@ namespace JalriVia
 				// A file URI is loaded from its local path; any other scheme is downloaded as a
 				// stream. Either way, setting this property also changes Type to Image through the
 				// Image setter.
-				if (value.IsFile) Image = new Bitmap(value.AbsolutePath);
+				if (value.IsFile) Image = new Bitmap(value.LocalPath);
 				else
 				{
-					WebClient client = new WebClient();
-					Stream file = client.OpenRead(value.AbsoluteUri);
-					Image = new Bitmap(file);
+					// The download is held in memory, which the bitmap keeps reading from.
+					using (WebClient client = new WebClient())
+						Image = new Bitmap(new MemoryStream(client.DownloadData(value.AbsoluteUri)));
 				}
 			}
 		}
@@ -255,7 +253,7 @@ namespace JalriVia
 			set { _fillColor = value; }
 		}
 
-		[Category("Appearance"), NotifyParentProperty(true), DefaultValue(typeof(Color), "Grey")]
+		[Category("Appearance"), NotifyParentProperty(true), DefaultValue(typeof(Color), "Gray")]
 		public Color FillColorAlternate
 		{
             get { return _fillColorAlt;}
@@ -263,7 +261,7 @@ namespace JalriVia
 		}
 
 
-        [Category("Appearance"), NotifyParentProperty(true), DefaultValue(typeof(Color), "Grey")]
+        [Category("Appearance"), NotifyParentProperty(true), DefaultValue(typeof(HatchStyle), "DiagonalCross")]
         public HatchStyle HatchStyle
 		{
             get { return _hatchStyle; }

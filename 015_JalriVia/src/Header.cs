@@ -93,91 +93,93 @@ namespace JalriVia
 					break;
 			}
 
-			Label label = new Label(this.Text);
-			label.Font = _fill.Font;
-			label.Color = _fill.FontColor;
-			label.HorizontalAlign = HorizontalAlign.Center;
-			label.VerticalAlign = VerticalAlign.Top;
-
-			switch(_position)
+			using(Label label = new Label(this.Text))
 			{
-				case Position.Left:
-					// Rotated a quarter turn, the label's width comes from the text height, so a
-					// side strip is only as wide as one line.
-					label.Angle = 270;
-					return Rectangle.FromLTRB(client.Left, 
-						client.Top, 
-						client.Left + label.GetWidth(g) + _chart.Padding, 
-						client.Bottom);
+				label.Font = _fill.Font;
+				label.Color = _fill.FontColor;
+				label.HorizontalAlign = HorizontalAlign.Center;
+				label.VerticalAlign = VerticalAlign.Top;
 
-				case Position.Right:
-					label.Angle = 90;
-					return Rectangle.FromLTRB(client.Right - (label.GetWidth(g) + _chart.Padding), 
-						client.Top, 
-						client.Right, 
-						client.Bottom);
+				switch(_position)
+				{
+					case Position.Left:
+						// Rotated a quarter turn, the label's width comes from the text height, so a
+						// side strip is only as wide as one line.
+						label.Angle = 270;
+						return Rectangle.FromLTRB(client.Left, 
+							client.Top, 
+							client.Left + label.GetWidth(g) + _chart.Padding, 
+							client.Bottom);
 
-				case Position.Top:
-					return Rectangle.FromLTRB(client.Left, 
-						client.Top, 
-						client.Right, 
-						client.Top + label.GetHeight(g) + _chart.Padding);
+					case Position.Right:
+						label.Angle = 90;
+						return Rectangle.FromLTRB(client.Right - (label.GetWidth(g) + _chart.Padding), 
+							client.Top, 
+							client.Right, 
+							client.Bottom);
 
-				case Position.TopLeft:
-					Rectangle ra = Rectangle.FromLTRB(client.Left, 
-						client.Top, 
-						client.Left + (label.GetWidth(g) + _chart.Padding), 
-						client.Top + (label.GetHeight(g) + _chart.Padding));
+					case Position.Top:
+						return Rectangle.FromLTRB(client.Left, 
+							client.Top, 
+							client.Right, 
+							client.Top + label.GetHeight(g) + _chart.Padding);
 
-					// Corner boxes are pushed one padding in from both client edges. With padding
-					// 5, a 40x15 label at TopLeft of (0,0) gives (5,5,45,20).
-					ra.Offset(this._chart.Padding, this._chart.Padding);
+					case Position.TopLeft:
+						Rectangle ra = Rectangle.FromLTRB(client.Left, 
+							client.Top, 
+							client.Left + (label.GetWidth(g) + _chart.Padding), 
+							client.Top + (label.GetHeight(g) + _chart.Padding));
+
+						// Corner boxes are pushed one padding in from both client edges. With padding
+						// 5, a 40x15 label at TopLeft of (0,0) gives (5,5,45,20).
+						ra.Offset(this._chart.Padding, this._chart.Padding);
 	
-					return ra;
+						return ra;
 
-				case Position.TopRight:
-					ra = Rectangle.FromLTRB(client.Right - (label.GetWidth(g) + _chart.Padding), 
-						client.Top, 
-						client.Right, 
-						client.Top + (label.GetHeight(g) + _chart.Padding));
+					case Position.TopRight:
+						ra = Rectangle.FromLTRB(client.Right - (label.GetWidth(g) + _chart.Padding), 
+							client.Top, 
+							client.Right, 
+							client.Top + (label.GetHeight(g) + _chart.Padding));
 
-					ra.Offset(-this._chart.Padding, this._chart.Padding);
+						ra.Offset(-this._chart.Padding, this._chart.Padding);
 	
-					return ra;
+						return ra;
 
-				case Position.Bottom:
-					label.VerticalAlign = VerticalAlign.Bottom;
-					return Rectangle.FromLTRB(client.Left, 
-						client.Bottom - (label.GetHeight(g) + _chart.Padding), 
-						client.Right, 
-						client.Bottom);
+					case Position.Bottom:
+						label.VerticalAlign = VerticalAlign.Bottom;
+						return Rectangle.FromLTRB(client.Left, 
+							client.Bottom - (label.GetHeight(g) + _chart.Padding), 
+							client.Right, 
+							client.Bottom);
 
-				case Position.BottomLeft:
-					ra = Rectangle.FromLTRB(client.Left, 
-						client.Bottom - (label.GetHeight(g) + _chart.Padding), 
-						client.Left + (label.GetWidth(g) + _chart.Padding), 
-						client.Bottom);
+					case Position.BottomLeft:
+						ra = Rectangle.FromLTRB(client.Left, 
+							client.Bottom - (label.GetHeight(g) + _chart.Padding), 
+							client.Left + (label.GetWidth(g) + _chart.Padding), 
+							client.Bottom);
 
-					ra.Offset(this._chart.Padding, -this._chart.Padding);
+						ra.Offset(this._chart.Padding, -this._chart.Padding);
 	
-					return ra;
+						return ra;
 
-				case Position.BottomRight:
-					ra = Rectangle.FromLTRB(client.Right - (label.GetWidth(g) + _chart.Padding), 
-						client.Bottom - (label.GetHeight(g) + _chart.Padding), 
-						client.Right, 
-						client.Bottom);
+					case Position.BottomRight:
+						ra = Rectangle.FromLTRB(client.Right - (label.GetWidth(g) + _chart.Padding), 
+							client.Bottom - (label.GetHeight(g) + _chart.Padding), 
+							client.Right, 
+							client.Bottom);
 
-					ra.Offset(-this._chart.Padding, -this._chart.Padding);
+						ra.Offset(-this._chart.Padding, -this._chart.Padding);
 	
-					return ra;
+						return ra;
 
-				case Position.Custom:
-					// A custom rectangle is returned as set, with no measuring.
-					return this._customRect;
+					case Position.Custom:
+						// A custom rectangle is returned as set, with no measuring.
+						return this._customRect;
 
-				default:
-					return Rectangle.Empty;
+					default:
+						return Rectangle.Empty;
+				}
 			}
 		}
 
@@ -213,6 +215,7 @@ namespace JalriVia
 
 			this._fill.DrawRect(g, rectCanvas);		
 			label.Draw(g, rectCanvas);
+			label.Dispose();
 		}
 
 		#region Properties

@@ -65,8 +65,9 @@ namespace JalriVia
 			}
 			
 			_stringFormat = new StringFormat();
-			_horizontalAlign = horizontalAlign;
-			_verticalAlign = verticalAlign;
+			// The setters also map the alignment onto the StringFormat that Draw(g) uses.
+			HorizontalAlign = horizontalAlign;
+			VerticalAlign = verticalAlign;
 		}
 
 		/// <summary>
@@ -169,16 +170,18 @@ namespace JalriVia
 
 			// This path always centres text in the box. The HorizontalAlign and VerticalAlign
 			// settings only affect Draw(g).
-			StringFormat stringFormat = new StringFormat();
-			stringFormat.LineAlignment = StringAlignment.Center;
-			stringFormat.Alignment = StringAlignment.Center;
-
-			if(_style != null)
-				_style.DrawRect(g, newRect);
-
-			using(Brush brush = new SolidBrush(_color))
+			using(StringFormat stringFormat = new StringFormat())
 			{
-				g.DrawString(_label, _font, brush, newRect, stringFormat);
+				stringFormat.LineAlignment = StringAlignment.Center;
+				stringFormat.Alignment = StringAlignment.Center;
+
+				if(_style != null)
+					_style.DrawRect(g, newRect);
+
+				using(Brush brush = new SolidBrush(_color))
+				{
+					g.DrawString(_label, _font, brush, newRect, stringFormat);
+				}
 			}
 
 
@@ -231,8 +234,8 @@ namespace JalriVia
 		{
 			get { return _font; }
 			// The font is cloned, so the label owns its copy and Dispose does not free the
-			// caller's font.
-			set { _font = (Font)value.Clone(); }
+			// caller's font. The default font of a label without a style is freed here.
+			set { if(_style == null) _font.Dispose(); _font = (Font)value.Clone(); }
 		}
 
 		public VerticalAlign VerticalAlign

@@ -131,17 +131,17 @@ namespace JalriVia
 			switch(_position)
 			{
 				case Position.Top:
-					// This divides by maxWidth, which is zero when there are no items and padding
-					// is zero. At least one column is always used.
-					numCols = Math.Max(1, legendRect.Width / maxWidth);
+					// maxWidth is zero when there are no items and padding is zero, so it is taken
+					// as at least 1. At least one column is always used.
+					numCols = Math.Max(1, legendRect.Width / Math.Max(1, maxWidth));
 					break;
 
 				case Position.Bottom:
-					numCols = Math.Max(1, legendRect.Width / maxWidth);
+					numCols = Math.Max(1, legendRect.Width / Math.Max(1, maxWidth));
 					break;
 
 				case Position.Custom:
-					numCols = Math.Max(1, legendRect.Width / maxWidth);
+					numCols = Math.Max(1, legendRect.Width / Math.Max(1, maxWidth));
 					// A custom rectangle is shrunk to fit the items, but the column count comes
 					// from its width before shrinking.
 					legendRect = AdjustRectToFit(g, legendRect, legendItems);
@@ -325,7 +325,7 @@ namespace JalriVia
 				case Position.Top:
 				default:
 				{
-					int numCols = Math.Max(1, client.Width / maxWidth);
+					int numCols = Math.Max(1, client.Width / Math.Max(1, maxWidth));
 					// This is a rounding-up division: 7 items in 3 columns need 3 rows.
 					int numRowsRequired = (legendItems.Length + numCols - 1) / numCols;
 					// Row height here is the font height, not the measured label height used when

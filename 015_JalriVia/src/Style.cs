@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Design;
 using System.Collections;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Xml;
@@ -156,8 +157,12 @@ namespace JalriVia
 				this.LineStartCap = other._lineStartCap;
 			if(other._hasLineEndCap)
 				this.LineEndCap = other._lineEndCap;
+			// The image is copied past its setter, so the copied Type is kept.
 			if(other._hasImage)
-				this.Image = other._image;
+			{
+				_image = other._image;
+				_hasImage = true;
+			}
 			if(other._hasImageWrapMode)
 				this.ImageWrapMode = other._imageWrapMode;
 		}
@@ -209,7 +214,7 @@ namespace JalriVia
 						case 2 :		this.Type = (FillType)Enum.Parse(typeof(FillType), x.InnerText, true);break;
 						case 3 :		this.HatchStyle = (HatchStyle)Enum.Parse(typeof(HatchStyle), x.InnerText, true); break;
 						case 4 :		this.LineColor = Color.FromName(x.InnerText); break;
-						case 5 :		this.LineWidth = Convert.ToSingle(x.InnerText); break;
+						case 5 :		this.LineWidth = Convert.ToSingle(x.InnerText, CultureInfo.InvariantCulture); break;
 						case 6 :		this.LineDashStyle = (DashStyle)Enum.Parse(typeof(DashStyle), x.InnerText, true); break;
 						case 7 :		this.LineStartCap = (LineCap)Enum.Parse(typeof(LineCap), x.InnerText, true); break;
 						case 8 :		this.LineEndCap = (LineCap)Enum.Parse(typeof(LineCap), x.InnerText, true); break;
@@ -243,7 +248,7 @@ namespace JalriVia
 
 				try
 				{
-					fontSize = Convert.ToSingle(fsize);
+					fontSize = Convert.ToSingle(fsize, CultureInfo.InvariantCulture);
 				}
 				catch(Exception e)
 				{
@@ -356,9 +361,11 @@ namespace JalriVia
 					// 100x40 becomes 150x60 around the same centre, so the ellipse covers the
 					// corners of rect.
 					centerRect.Inflate(rect.Width/4, rect.Height/4);
-					GraphicsPath dotPath = new GraphicsPath();
-					dotPath.AddEllipse(centerRect);
-					return new PathGradientBrush(dotPath){CenterColor = c, SurroundColors = new Color[]{a}};
+					using(GraphicsPath dotPath = new GraphicsPath())
+					{
+						dotPath.AddEllipse(centerRect);
+						return new PathGradientBrush(dotPath){CenterColor = c, SurroundColors = new Color[]{a}};
+					}
 				default:												// Solid Image
 					return new SolidBrush(c);
 			}
@@ -370,8 +377,13 @@ namespace JalriVia
 		public Image Image 
 		{ 
 			get { return (_hasImage || null == _parent ? _image : _parent.Image);  }
-			// Setting an image also switches the fill type to Image.
-			set { _image = value; _hasImage = true; this.Type = Style.FillType.Image; } 
+			// Setting an image also switches the fill type to Image; clearing it leaves Image for Solid.
+			set
+			{
+				_image = value; _hasImage = true;
+				if(value != null) this.Type = Style.FillType.Image;
+				else if(this.Type == Style.FillType.Image) this.Type = Style.FillType.Solid;
+			}
 		}
 	
 		[Category("Appearance")]
@@ -380,12 +392,12 @@ namespace JalriVia
 		public Uri ImageUri			{ 
 			set 
 			{if(value.IsFile)
-				this.Image = new Bitmap(value.AbsolutePath);
+				this.Image = new Bitmap(value.LocalPath);
 			else				// why donnae uri's return a stream
 			{
-				WebClient client = new WebClient();
-				Stream stream = client.OpenRead(value.AbsoluteUri);
-				Image = new Bitmap(stream);
+				// The download is held in memory, which the bitmap keeps reading from.
+				using(WebClient client = new WebClient())
+					Image = new Bitmap(new MemoryStream(client.DownloadData(value.AbsoluteUri)));
 			}
 			}
 		}
@@ -408,7 +420,7 @@ namespace JalriVia
 			set { _hasFillColor = true; _fillColor = value; }
 		}
 
-		[DefaultValue(typeof(Color), "Grey")]
+		[DefaultValue(typeof(Color), "Gray")]
 		[NotifyParentProperty(true)]
 		[Category("Appearance")]
 		public Color FillColorAlternate 

@@ -283,9 +283,12 @@ namespace JalriVia
 				// text area. Widths under 20 pixels give a negative size.
 				Rectangle r1 = new Rectangle(10, 10, (int)this.Width.Value - 20, (int)this.Height.Value - 20);
 				g.FillRectangle(Brushes.White, r1);
-				StringFormat sf = new StringFormat();
-				sf.Trimming = StringTrimming.EllipsisCharacter;
-				g.DrawString(errorMessage, new Font("Arial", 10), Brushes.Red, r1, sf);
+				using(StringFormat sf = new StringFormat())
+				using(Font font = new Font("Arial", 10))
+				{
+					sf.Trimming = StringTrimming.EllipsisCharacter;
+					g.DrawString(errorMessage, font, Brushes.Red, r1, sf);
+				}
 				// The same path and format as the failed save; if this throws too, the exception
 				// reaches the outer handler in Generate_StoreToDisk.
 				bitmap.Save(fileName, this._imageFormat);
@@ -450,7 +453,7 @@ namespace JalriVia
 		}
 
 		[
-		DefaultValue(typeof(PresentationMode), "FromCache"),
+		DefaultValue(typeof(PresentationMode), "StoreToDisk"),
 		Category("Behavior"),
 		Description("The Image presentation mode of the chart")
 		]

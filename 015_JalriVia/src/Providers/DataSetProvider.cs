@@ -86,9 +86,12 @@ namespace JalriVia.Providers
 					point.Value2 = GetDouble( row, s.DataProviderColumnNames.Value2, 0.0 );
 					point.Top = GetDouble( row, s.DataProviderColumnNames.Top, 0.0 ); 
 					point.Bottom = GetDouble( row, s.DataProviderColumnNames.Bottom, 0.0 ); 
-					// The per-row colors are written into the shared series Style object, so the
-					// last row's colors win for the series and for every point.
-					point.Style = s.Style;
+					// With colour or width columns each point gets a style of its own, inheriting the
+					// series style, so every row keeps its own colours; without them it shares the
+					// series style.
+					bool ownStyle = s.DataProviderColumnNames.FillColor != null || s.DataProviderColumnNames.FillColorAlternative != null
+						|| s.DataProviderColumnNames.LineColor != null || s.DataProviderColumnNames.LineWidth != null;
+					point.Style = ownStyle ? new Style( s.Style ) : s.Style;
 					point.Style.FillColor = GetColor( row, s.DataProviderColumnNames.FillColor, s.Style.FillColor );
 					point.Style.FillColorAlternate = GetColor( row, s.DataProviderColumnNames.FillColorAlternative, s.Style.FillColorAlternate );
 					point.Style.LineColor = GetColor( row, s.DataProviderColumnNames.LineColor, s.Style.LineColor );
@@ -103,8 +106,7 @@ namespace JalriVia.Providers
 			try
 			{
 				object val = row[ columnName ];
-				// DBNull is not null, so a DBNull label becomes an empty string, and a DBNull in
-				// an optional numeric column fails the cast instead of using the default.
+				// DBNull is not null, so a DBNull label becomes an empty string.
 				if( val != null )
 					return Convert.ToString( val, CultureInfo.CurrentCulture );
 			}
@@ -141,7 +143,8 @@ namespace JalriVia.Providers
 				try
 				{
 					object val = row[ columnName ];
-					if( val != null )
+					// A DBNull in an optional column gives the default value.
+					if( val != null && val != DBNull.Value )
 						return Convert.ToDouble( val, CultureInfo.CurrentCulture );
 				}
 				catch( InvalidCastException ex )
@@ -162,8 +165,8 @@ namespace JalriVia.Providers
 				{
 					object val = row[ columnName ];
 					// The column has to hold Color objects; names or numbers throw
-					// InvalidCastException.
-					if( val != null )
+					// InvalidCastException. A DBNull gives the default colour.
+					if( val != null && val != DBNull.Value )
 						return (Color) val;
 				}
 				catch( InvalidCastException ex )
