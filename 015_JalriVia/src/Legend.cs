@@ -116,8 +116,9 @@ namespace JalriVia
 		{
 			LabelStylePair[] legendItems = GetLegendItems();
 
-			// Find max legend item width
-			int maxWidth = 0;
+			// Find max legend item width; it starts at 1, as the column counts below divide by it
+			// even when there are no items and padding is zero.
+			int maxWidth = 1;
 			foreach(LabelStylePair lsp in legendItems)
 			{
 				Label l = new Label(lsp.label);
@@ -131,17 +132,16 @@ namespace JalriVia
 			switch(_position)
 			{
 				case Position.Top:
-					// maxWidth is zero when there are no items and padding is zero, so it is taken
-					// as at least 1. At least one column is always used.
-					numCols = Math.Max(1, legendRect.Width / Math.Max(1, maxWidth));
+					// At least one column is always used.
+					numCols = Math.Max(1, legendRect.Width / maxWidth);
 					break;
 
 				case Position.Bottom:
-					numCols = Math.Max(1, legendRect.Width / Math.Max(1, maxWidth));
+					numCols = Math.Max(1, legendRect.Width / maxWidth);
 					break;
 
 				case Position.Custom:
-					numCols = Math.Max(1, legendRect.Width / Math.Max(1, maxWidth));
+					numCols = Math.Max(1, legendRect.Width / maxWidth);
 					// A custom rectangle is shrunk to fit the items, but the column count comes
 					// from its width before shrinking.
 					legendRect = AdjustRectToFit(g, legendRect, legendItems);

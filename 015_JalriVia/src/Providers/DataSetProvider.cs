@@ -69,6 +69,11 @@ namespace JalriVia.Providers
 			if( s.DataProviderColumnNames.Value == null )
 				throw new ArgumentNullException( "ValueColumnName", Globals.StringManager.GetString( "propertyNotSetBeforeCallingBind", CultureInfo.CurrentUICulture ) );
 
+			// With colour or width columns each point gets a style of its own, inheriting the series
+			// style, so every row keeps its own colours; without them it shares the series style.
+			bool ownStyle = s.DataProviderColumnNames.FillColor != null || s.DataProviderColumnNames.FillColorAlternative != null
+				|| s.DataProviderColumnNames.LineColor != null || s.DataProviderColumnNames.LineWidth != null;
+
 			foreach( DataRow row in _dataSource.Tables[ 0 ].Rows )
 			{
 				DataPoint point = new DataPoint();
@@ -86,11 +91,6 @@ namespace JalriVia.Providers
 					point.Value2 = GetDouble( row, s.DataProviderColumnNames.Value2, 0.0 );
 					point.Top = GetDouble( row, s.DataProviderColumnNames.Top, 0.0 ); 
 					point.Bottom = GetDouble( row, s.DataProviderColumnNames.Bottom, 0.0 ); 
-					// With colour or width columns each point gets a style of its own, inheriting the
-					// series style, so every row keeps its own colours; without them it shares the
-					// series style.
-					bool ownStyle = s.DataProviderColumnNames.FillColor != null || s.DataProviderColumnNames.FillColorAlternative != null
-						|| s.DataProviderColumnNames.LineColor != null || s.DataProviderColumnNames.LineWidth != null;
 					point.Style = ownStyle ? new Style( s.Style ) : s.Style;
 					point.Style.FillColor = GetColor( row, s.DataProviderColumnNames.FillColor, s.Style.FillColor );
 					point.Style.FillColorAlternate = GetColor( row, s.DataProviderColumnNames.FillColorAlternative, s.Style.FillColorAlternate );
