@@ -1,206 +1,329 @@
 using System;
-using System.Collections;
 using System.Drawing;
-using System.Drawing.Design;
+using System.Reflection;
 using System.Globalization;
-using System.Web.UI;
-using System.Web;
 
 namespace JalriVia
 {
-	public class DataPoint
+	/// <summary>
+	/// Summary description for Series.
+	/// </summary>
+	public class Series
 	{
-		private string _label;
-		private double _val1;
-		private double _val2;
-		private double _top;
-		private double _bottom;
-		private bool   _isNull;
-
-		private Style _Style;
-		
 		/// <summary>
-		/// A point made with no value is marked null, and its values stay at 0.
+		/// Every series belongs to one of two axis groups; AxisGroup has exactly this many members.
 		/// </summary>
-		public DataPoint()
+		public const int MaxGroups = 2;
+		/// <summary>
+		/// Sizes the minimum and maximum arrays: slot 0 tracks Value and slot 1 tracks Value2 of
+		/// each data point.
+		/// </summary>
+		public const int MaxValuesInDataPoint = 2;
+
+		public enum AxisGroup
 		{
-			_isNull = true;
-		}
-	
-		public DataPoint(double val)
-		{ 
-			Value = val;
-			_isNull = false;
-		}
-	
-		public DataPoint(double val1, double val2)
-		{ 
-			Value = val1;
-			Value2 = val2;
-			_isNull = false;
-		}
-	
-		public DataPoint(double val, string label)
-		{ 
-			Value = val;
-			Label = label;
-			_isNull = false;
-		}
-	
-		public DataPoint(double val1, double val2, string label)
-		{ 
-			Value = val1;
-			Value2 = val2;
-			Label = label;
-			_isNull = false;
-		}
-	
-		public DataPoint(double val, string label, Color fillColor)
-		{ 
-			Value = val;
-			Label = label;
-			FillColor = fillColor;
-			_isNull = false;
-		}
-	
-		public DataPoint(double val1, double val2, string label, Color fillColor)
-		{ 
-			Value = val1;
-			Value2 = val2;
-			Label = label;
-			FillColor = fillColor;
-			_isNull = false;
-		}
-	
-		public DataPoint(double val, string label, 
-			Color fillColor, Color fillColorAlternative, Color lineColor)
-		{ 
-			Value = val;
-			Label = label;
-			FillColor = fillColor;
-			FillColorAlternate = fillColorAlternative;
-			LineColor = lineColor;
-			_isNull = false;
-		}
+			FirstGroup,
+			SecondGroup
+		};
 
-		public DataPoint(double val1, double val2, string label, 
-			Color fillColor, Color fillColorAlternative, Color lineColor)
-		{ 
-			Value = val1;
-			Value2 = val2;
-			Label = label;
-			FillColor = fillColor;
-			FillColorAlternate = fillColorAlternative;
-			LineColor = lineColor;
-			_isNull = false;
-		}
+		#region Public properties
 
-		// only bind if this point has different styles
-		// if so then use them otherwise reuse the series style
-		internal void Bind(Series series)
+		public string Name
 		{
-			if(_Style == null || _Style == series.Style)
-				_Style = series.Style;
+			get { return _seriesName; }
+			set { _seriesName = value; }
 		}
-		
-		/// <summary>
-		/// This reads the field directly, because the Style getter would create a style and this
-		/// would always be true.
-		/// </summary>
-		internal bool HasStyle {get { return null != this._Style; }} 
-	
-		public string	Label			{ get { return _label;	   }	 set { _label = value;   }}
-		public double	Value			{ get { return _val1;	   }	 set { _val1 = value;			}}
-		public double	Value2			{ get { return _val2;	   }	 set { _val2 = value;			}}
-		public double	Top				{ get { return _top; }		 set { _top = value;			}}
-		public double	Bottom			{ get { return _bottom;	}	 set { _bottom = value;			}}
-	
-		/// <summary>
-		/// The getter creates an empty parentless style on first access. So setting FillColor or
-		/// LineColor in a constructor gives the point its own style, and Bind will then keep it.
-		/// </summary>
-		internal Style	Style
-		{ 
+
+		public int Count
+		{
+			get 
+			{
+				// Count, the indexer, Total and the extreme values are only readable after Bind
+				// has run once.
+				if( ! _dataValid )
+					throw new InvalidOperationException( Globals.StringManager.GetString( "seriesDatasetHasNotBeenBoungOrIsNotValid", CultureInfo.CurrentUICulture ) );
+				return Data.Count;
+			}
+		}
+
+		public DataPoint this[ int index ]
+		{
 			get
 			{
-				if (_Style == null)
-					_Style = new Style();
+				if( ! _dataValid )
+					throw new InvalidOperationException( Globals.StringManager.GetString( "seriesDatasetHasNotBeenBoungOrIsNotValid", CultureInfo.CurrentUICulture ) );
 
-				return _Style;
-			}			
+				if( index < 0 || index >= Count )
+					throw new ArgumentOutOfRangeException( "index", Globals.StringManager.GetString( "indexOutOfRange", CultureInfo.CurrentUICulture ) );
+
+				return Data[ index ];
+			}
+		}
+
+		public Style Style
+		{
+			get{ return _style; }
+			set{ _style = value; }
+		}
+
+		public ChartType Type
+		{
+			get{ return _type;	}
 			set
 			{
-					_Style = value;
-			}	
-		}
-	
-		public Color FillColorAlternate {get { return Style.FillColorAlternate; }	set { Style.FillColorAlternate = value;}}
-		public Color FillColor {get { return Style.FillColor; }	set { Style.FillColor = value;}}
-		public Color LineColor {get { return Style.LineColor; }	set { Style.LineColor = value;}}
-		public bool IsNull			{ get {return _isNull;} set {_isNull = value;} }
-	}
-
-	public class DataPointCollection : CollectionBase
-	{
-		private Series _series;
-
-		internal DataPointCollection(Series s)
-		{
-			_series = s;
+				// The renderer is built before _type is stored, so if no chart class matches the
+				// value, both the old type and the old renderer stay in place.
+				_chartRenderer = this.CreateChart(value);
+				_type = value;	
+			}
 		}
 
-		public DataPoint this[int index]
+		public CoordinateSystem CoordinateSystem
 		{
-			get{if(index < 0 || index >= this.Count)
-				   throw new ArgumentOutOfRangeException("index", 
-					   Globals.StringManager.GetString("indexOutOfRange", 
-					                CultureInfo.CurrentUICulture));
-				   return (DataPoint)this.List[index]; }
-			set{if(index < 0 || index >= this.Count)
-				   throw new ArgumentOutOfRangeException("index", 
-					   Globals.StringManager.GetString("indexOutOfRange", 
-					                CultureInfo.CurrentUICulture));
-					// The renderer validates the point before it is stored, so a rejected point
-					// leaves the slot unchanged.
-					_series.ChartRenderer.Validate(value);
-				   this.List[index] = value; }
+			// Reads from the renderer that the constructor creates by setting Type, so it is never
+			// null after construction.
+			get{ return _chartRenderer.CoordinateSystem; }
 		}
 
-		public int Add(DataPoint value)
+		public DataProviderColumnNames DataProviderColumnNames
 		{
-			// A null add becomes an empty point with IsNull true, so the list never holds null
-			// through Add.
-			if(value == null)
-				value = new DataPoint();
-			_series.ChartRenderer.Validate(value);
-			return List.Add(value);
+			get{ return _providerNames; }
 		}
 
-		public bool Contains(DataPoint value)
+		public DataPointCollection Data
 		{
-			return List.Contains(value);
+			get{ return _dataCollection; }
 		}
 
-		public void Insert(int index, DataPoint value)
+		public AxisGroup Group
 		{
-			// Insert does not turn null into a placeholder the way Add does.
-			_series.ChartRenderer.Validate(value);
-			List.Insert(index, value);
-		}		
+			get{ return _axisGroup;	}
+			set{ _axisGroup = value; }
+		}
 
-		public void Remove(DataPoint value)
+		public int SeriesIndex
 		{
-			List.Remove(value);
+			get{ return _seriesIndex;}
+		}
+
+		public double Total
+		{
+			get
+			{
+				if( ! _dataValid )
+					throw new InvalidOperationException( Globals.StringManager.GetString( "seriesDatasetHasNotBeenBoungOrIsNotValid", CultureInfo.CurrentUICulture ) );
+				return this._total;
+			}
 		}
 		
-		public int IndexOf(DataPoint value)
+		public double MinValue
 		{
-			return List.IndexOf(value);
+			get
+			{
+				if( ! _dataValid )
+					throw new InvalidOperationException( Globals.StringManager.GetString( "seriesDatasetHasNotBeenBoungOrIsNotValid", CultureInfo.CurrentUICulture ) );
+				return this._minimum[ 0 ];
+			}
 		}
 
-		public void CopyTo(DataPoint[] array, int index)
+		public double MaxValue
 		{
-			((ICollection)this).CopyTo(array, index);
+			get
+			{
+				if( ! _dataValid )
+					throw new InvalidOperationException( Globals.StringManager.GetString( "seriesDatasetHasNotBeenBoungOrIsNotValid", CultureInfo.CurrentUICulture ) );
+				return this._maximum[ 0 ];
+			}
 		}
+
+		public double MinValue2
+		{
+			get
+			{
+				if( ! _dataValid )
+					throw new InvalidOperationException( Globals.StringManager.GetString( "seriesDatasetHasNotBeenBoungOrIsNotValid", CultureInfo.CurrentUICulture ) );
+				return this._minimum[ 1 ];
+			}
+		}
+
+		public double MaxValue2
+		{
+			get
+			{
+				if( ! _dataValid )
+					throw new InvalidOperationException( Globals.StringManager.GetString( "seriesDatasetHasNotBeenBoungOrIsNotValid", CultureInfo.CurrentUICulture ) );
+				return this._maximum[ 1 ];
+			}
+		}
+
+		public double AxisMinValue
+		{
+			get { return _axisMinimum; }
+			set { this._axisMinimum = value; }
+		}
+
+		public double AxisMaxValue
+		{
+			get { return _axisMaximum;	}
+			set { this._axisMaximum = value; }
+		}
+
+		public double AxisRange
+		{
+			get { return this.AxisMaxValue - this.AxisMinValue; }
+		}
+
+		public double AxisStep
+		{
+			get{ return _axisStep; }
+			set{ this._axisStep = value; }
+		}
+
+		internal BaseChart ChartRenderer
+		{
+			get{ return _chartRenderer; }
+		}
+
+
+		#endregion
+
+		public Series( ChartEngine ownerChart, int index )
+		{
+			_dataCollection = new DataPointCollection( this );
+			_providerNames = new DataProviderColumnNames();
+			// Default styles repeat by index: with 4 defaults, series 5 gets default 1.
+			_style = new Style( ownerChart.CanvasStyle, ownerChart.DefaultSeriesStyles[ index % ownerChart.DefaultSeriesStyles.Length ] );
+			_seriesName = "Series " + index.ToString( System.Globalization.CultureInfo.CurrentCulture );
+			_seriesIndex = index;
+			_chart = ownerChart;
+			this._axisGroup = AxisGroup.FirstGroup;
+			this._axisMinimum = 0.0;
+			this._axisMaximum = 0.0;
+			this._axisStep = 0.0;
+			this._total = 0.0;
+			this._dataValid = false;
+			// Goes through the Type setter so a renderer exists from the start; keep this as the
+			// last step, since the renderer is handed this series and the owner chart.
+			this.Type = ChartType.Line;
+		}
+
+		public void SetAutoAxisValues( double min, double max, double step )
+		{
+			this._axisMinimum = min;
+			this._axisMaximum = max;
+			this._axisStep = step;
+		}
+
+		public void Bind()
+		{
+			this._total = 0.0;
+			// Starts from the opposite extremes so the first point replaces both. With no points,
+			// min stays Double.MaxValue and max stays Double.MinValue, and AxisRange becomes
+			// hugely negative.
+			this._minimum[ 0 ] = Double.MaxValue;
+			this._maximum[ 0 ] = Double.MinValue;
+			this._minimum[ 1 ] = Double.MaxValue;
+			this._maximum[ 1 ] = Double.MinValue;
+
+			int i = 0;
+			foreach( DataPoint data in this.Data )
+			{
+				// give data point the alernative series color here
+				if( this._chart.DataPointsUseSeriesColors ) 
+					data.Style = new Style( _chart.CanvasStyle, _chart.DefaultSeriesStyles[ i % _chart.DefaultSeriesStyles.Length ] );
+
+				// do the bind
+				data.Bind( this );
+				
+				// totals and extreme values
+				this._total += data.Value;
+				this._minimum[ 0 ] = Math.Min( this._minimum[ 0 ], data.Value );
+				this._maximum[ 0 ] = Math.Max( this._maximum[ 0 ], data.Value );
+				this._minimum[ 1 ] = Math.Min( this._minimum[ 1 ], data.Value2 );
+				this._maximum[ 1 ] = Math.Max( this._maximum[ 1 ], data.Value2 );
+				i++;
+			}
+
+			// Set the axis info 
+
+			this._axisMinimum = this._minimum[ 0 ];
+			this._axisMaximum = this._maximum[ 0 ];
+
+			_dataValid = true;
+		}
+
+		public void Draw( Graphics g, Rectangle rect )
+		{
+			this._chartRenderer.Draw( g, rect );
+		}
+
+		public void DrawLabels( Graphics g,Rectangle rect )
+		{
+			this._chartRenderer.DrawLabels( g, rect );
+		}
+
+		// Particular chart renderer
+		private BaseChart CreateChart( ChartType type )
+		{
+			// Create the actual chart.
+			Assembly execAssem = Assembly.GetExecutingAssembly();
+			// A ChartType member maps by name onto a class in JalriVia.Charts, for example Bar
+			// maps to JalriVia.Charts.Bar. Renaming either one breaks creation.
+			string chatTypeName = "JalriVia.Charts." + type.ToString();
+			try
+			{
+				Type chartType = execAssem.GetType( chatTypeName );
+				Type[] paramTypes = { typeof( ChartEngine ), typeof( Series ) };
+
+				ConstructorInfo constructorInfo;
+				// The chart class needs a public (ChartEngine, Series) constructor. If no class
+				// has the name, GetType returns null, and the NullReferenceException is wrapped by
+				// the catch below.
+				constructorInfo = chartType.GetConstructor( BindingFlags.Instance | BindingFlags.Public, 
+					null,
+					CallingConventions.HasThis,
+					paramTypes,
+					null );
+				if( constructorInfo == null )
+					throw new InvalidOperationException( Globals.StringManager.GetString( "createChart_CanNotFindType", CultureInfo.CurrentUICulture ) );
+				object chartObj = null;
+
+				Object[] paramObjects = { this._chart, this };
+				chartObj = constructorInfo.Invoke( paramObjects );
+				if( chartObj == null )
+					throw new InvalidOperationException( Globals.StringManager.GetString( "createChart_CanNotInvokeConstructor", CultureInfo.CurrentUICulture ) );
+				BaseChart chart = chartObj as BaseChart;
+				if( chart == null  )
+					throw new InvalidOperationException( Globals.StringManager.GetString( "createChart_GivenTypeIsNotChartType", CultureInfo.CurrentUICulture ) );
+				return chart;
+			}
+			catch( Exception ex )
+			{
+				// Every failure, including the specific InvalidOperationExceptions above, reaches
+				// the caller as one general exception, with the cause in InnerException.
+				throw new InvalidOperationException( Globals.StringManager.GetString( "createChart_exceptionCreatingChart", CultureInfo.CurrentUICulture ), ex );
+			}
+		}
+
+		#region Private Members
+		private ChartEngine		_chart;
+		private ChartType		_type;
+		private Style			_style;
+		private DataProviderColumnNames _providerNames;
+		private string			_seriesName;
+		private bool			_dataValid;
+		private double[]		_minimum = new double[ MaxValuesInDataPoint ];
+		private double[]		_maximum = new double[ MaxValuesInDataPoint ];
+		private double			_axisMinimum;
+		private double			_axisMaximum;
+		private double			_axisStep;
+		private double			_total;
+		private DataPointCollection _dataCollection;
+		private BaseChart		_chartRenderer;
+		private AxisGroup		_axisGroup;
+		private int				_seriesIndex;
+		#endregion
+
+
 	}
 }

@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeFile="viewinstallations.aspx.cs" Inherits="ViewInstallations" %>
+<%@ Page Language="C#" AutoEventWireup="true" CodeFile="ViewInstallations.aspx.cs" Inherits="ViewInstallations" %>
 
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.1//EN" "http://www.w3.org/TR/xhtml11/DTD/xhtml11.dtd">
 
