@@ -5,7 +5,7 @@ public partial class RegisterUser : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {
-        string connectionString;
+        string sql;
         System.Collections.Specialized.NameValueCollection nvcValues = Request.QueryString;
 
         OdbcConnection mysqlconn = new OdbcConnection(ESDBConnection.DBConnectionString);
@@ -34,14 +34,14 @@ public partial class RegisterUser : System.Web.UI.Page
         mysqlconn.Open();
         try
         {
-            connectionString = "INSERT INTO users (UserID, Username, Domain) VALUES (";
-            connectionString += "?,";
-            connectionString += "?,";
-            connectionString += "?";
-            connectionString += ")";
+            sql = "INSERT INTO users (UserID, Username, Domain) VALUES (";
+            sql += "?,";
+            sql += "?,";
+            sql += "?";
+            sql += ")";
 
             OdbcCommand dbcmd = new OdbcCommand();
-            dbcmd.CommandText = connectionString;
+            dbcmd.CommandText = sql;
             dbcmd.Connection = mysqlconn;
             dbcmd.Parameters.AddWithValue("@UserID", strUserIDValues[0]);
             dbcmd.Parameters.AddWithValue("@Username", strUserNameValues[0]);

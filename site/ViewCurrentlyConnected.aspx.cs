@@ -70,19 +70,19 @@ public partial class ViewCurrentlyConnected : System.Web.UI.Page
         return fallback;
     }
 
-    protected string GetSessionLabel(object inputStatus)
+    protected string GetSessionLabel(object sessionId)
     {
         string link;
-        string value = inputStatus.ToString();
+        string value = sessionId.ToString();
         // The value is URL-encoded inside the link and HTML-encoded as its text.
         link = "<a href = \"ViewSessionDetail.aspx?cp=ViewCurrentlyConnected&si=" + HttpUtility.UrlEncode(value) + "\">" + HttpUtility.HtmlEncode(value) + "</a>";
         return link;
     }
 
-    protected string GetUserLabel(object inputStatus)
+    protected string GetUserLabel(object userId)
     {
         string link;
-        string value = inputStatus.ToString();
+        string value = userId.ToString();
         link = "<a href = \"ViewUserConnectionsDetail.aspx?cp=ViewCurrentlyConnected&ui=" + HttpUtility.UrlEncode(value) + "\">" + HttpUtility.HtmlEncode(value) + "</a>";
         return link;
     }

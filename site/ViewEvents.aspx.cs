@@ -236,23 +236,23 @@ public partial class ViewEvents : System.Web.UI.Page
         return true;
     }
 
-    protected string GetSessionLabel(Object inputStatus)
+    protected string GetSessionLabel(Object sessionId)
     {
         string retVal;
         // DataBinder.Eval yields DBNull for a NULL column, whose ToString() is empty, so NULL
         // and blank parameters render as an empty cell without a link.
-        if (inputStatus.ToString().Length <= 0)
+        if (sessionId.ToString().Length <= 0)
             return "";
 
         // The value is URL-encoded in the query string and HTML-encoded as the link text.
-        retVal = "<a href = \"ViewSessionDetail.aspx?cp=ViewEvents&si=" + HttpUtility.UrlEncode(inputStatus.ToString()) + "\">" + HttpUtility.HtmlEncode(inputStatus.ToString()) + "</a>"; 
+        retVal = "<a href = \"ViewSessionDetail.aspx?cp=ViewEvents&si=" + HttpUtility.UrlEncode(sessionId.ToString()) + "\">" + HttpUtility.HtmlEncode(sessionId.ToString()) + "</a>"; 
         return retVal;
     }
 
-    protected string GetUserLabel(Object inputStatus)
+    protected string GetUserLabel(Object userId)
     {
         string retVal;
-        retVal = "<a href = \"ViewUserConnectionsDetail.aspx?cp=ViewEvents&ui=" + HttpUtility.UrlEncode(inputStatus.ToString()) + "\">" + HttpUtility.HtmlEncode(inputStatus.ToString()) + "</a>"; 
+        retVal = "<a href = \"ViewUserConnectionsDetail.aspx?cp=ViewEvents&ui=" + HttpUtility.UrlEncode(userId.ToString()) + "\">" + HttpUtility.HtmlEncode(userId.ToString()) + "</a>"; 
         return retVal;
     }
 }

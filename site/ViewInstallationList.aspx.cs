@@ -18,16 +18,16 @@ public partial class ViewInstallationList : System.Web.UI.Page
     /// </summary>
     protected void Page_Load(object sender, EventArgs e)
     {
-        NameValueCollection appSettings = Request.QueryString;
-        string[] aKeysInt;
+        NameValueCollection queryString = Request.QueryString;
+        string[] productValues;
 
         string strProductid = "";
 
-        aKeysInt = appSettings.GetValues("pi");
+        productValues = queryString.GetValues("pi");
 
-        if (appSettings.HasKeys() && aKeysInt != null)
+        if (queryString.HasKeys() && productValues != null)
         {
-            strProductid = aKeysInt[0];
+            strProductid = productValues[0];
             // Underscores in the address stand for spaces, so "pi=My_Product" looks up "My
             // Product".
             strProductid = strProductid.Replace("_", " ");
@@ -70,12 +70,12 @@ public partial class ViewInstallationList : System.Web.UI.Page
     /// Returns raw HTML for a Label, so the id is URL-encoded inside the href and HTML-encoded as
     /// link text.
     /// </summary>
-    protected string GetMachine(object inputStatus)
+    protected string GetMachine(object machineId)
     {
         string strlinkContent;
 
         //build up the link to the event view
-        strlinkContent = "<a href=\"ViewMachineDetail.aspx?mi=" + HttpUtility.HtmlEncode(HttpUtility.UrlEncode(inputStatus.ToString())) + "\">" + HttpUtility.HtmlEncode(inputStatus.ToString()) + "</a>";
+        strlinkContent = "<a href=\"ViewMachineDetail.aspx?mi=" + HttpUtility.HtmlEncode(HttpUtility.UrlEncode(machineId.ToString())) + "\">" + HttpUtility.HtmlEncode(machineId.ToString()) + "</a>";
 
         return strlinkContent;
     }

@@ -16,11 +16,11 @@ public partial class ViewInstallations : System.Web.UI.Page
     /// Called once per grid row from the Total column's binding with that row's productid; returns
     /// link markup, not a bare count.
     /// </summary>
-    protected String GetProductInstallCount(object inputStatus)
+    protected String GetProductInstallCount(object productId)
     {
 	
 
-        String StrStatus = inputStatus.ToString();
+        String strProductId = productId.ToString();
         System.Data.Odbc.OdbcConnection Conn = new System.Data.Odbc.OdbcConnection(ESDBConnection.DBConnectionString);
         System.Data.Odbc.OdbcCommand Cmd = new System.Data.Odbc.OdbcCommand();
         System.Data.Odbc.OdbcDataReader DBRow = null;
@@ -39,7 +39,7 @@ public partial class ViewInstallations : System.Web.UI.Page
             Cmd = new System.Data.Odbc.OdbcCommand(strCommandText, Conn);
             // ODBC binds parameters by position to the "?", so the name here is not what matches
             // them.
-            Cmd.Parameters.AddWithValue("@productid", StrStatus);
+            Cmd.Parameters.AddWithValue("@productid", strProductId);
 
             //Perform an ExecuteReader and retrieve the recordset in DataReader named DBRow.
             DBRow = Cmd.ExecuteReader();
@@ -79,14 +79,14 @@ public partial class ViewInstallations : System.Web.UI.Page
         }
 
 
-        StrStatus = StrStatus.Trim();
+        strProductId = strProductId.Trim();
         // Spaces become underscores before URL-encoding, so the detail page receives the product
         // id in that form.
-        StrStatus = StrStatus.Replace(" ", "_");
+        strProductId = strProductId.Replace(" ", "_");
 
         // URL-encode for the query string, then attribute-encode because the result sits inside an
         // href.
-        String TotalCount = "<a href=\"ViewInstallationList.aspx?pi=" + HttpUtility.HtmlAttributeEncode(HttpUtility.UrlEncode(StrStatus)) + "\">";
+        String TotalCount = "<a href=\"ViewInstallationList.aspx?pi=" + HttpUtility.HtmlAttributeEncode(HttpUtility.UrlEncode(strProductId)) + "\">";
 
         TotalCount = TotalCount + Convert.ToString(IntCount) + "</a>";
 

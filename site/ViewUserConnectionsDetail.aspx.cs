@@ -16,12 +16,12 @@ public partial class ViewUserConnectionsDetail : System.Web.UI.Page
         // "cp" - page
         string[] caller, userID;
 
-        string strCalleePage = "ViewCurrentlyConnected";
+        string strCallerPage = "ViewCurrentlyConnected";
         caller = nvColl.GetValues("cp");
 
         if (caller != null)
         {
-            strCalleePage = caller[0];
+            strCallerPage = caller[0];
         }
 
         userID = nvColl.GetValues("ui");
@@ -39,11 +39,11 @@ public partial class ViewUserConnectionsDetail : System.Web.UI.Page
 
         // show path
         mapSitePath.Text = "<a href=\"Default.aspx\">Home</a> &gt; ";
-        if (strCalleePage == "ViewCurrentlyConnected")
+        if (strCallerPage == "ViewCurrentlyConnected")
         {
             mapSitePath.Text += "<a href=\"ViewCurrentlyConnected.aspx#users\">View Currently Connected Details</a>";
         }
-        else if (strCalleePage == "ViewEvents")
+        else if (strCallerPage == "ViewEvents")
         {
             mapSitePath.Text += "<a href=\"ViewEvents.aspx\">View Events</a>";
         }
