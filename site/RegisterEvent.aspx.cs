@@ -57,7 +57,7 @@ public partial class RegisterEvent : System.Web.UI.Page
                     // The session ID comes from EventParam1 of the start event, which matches how
                     // Page_Load keys sessions.
                     UpdateCommand.Parameters.AddWithValue("@SessionID", System.Convert.ToString(DBReader["EventParam1"]));
-                    UpdateCommand.ExecuteNonQuery().ToString();
+                    UpdateCommand.ExecuteNonQuery();
                 }
             }
             finally
@@ -79,7 +79,6 @@ public partial class RegisterEvent : System.Web.UI.Page
     protected void InsertTestData()
     {
         string sql;
-        int iRowsAffected;
 
         System.Random r = new System.Random();
 
@@ -97,8 +96,7 @@ public partial class RegisterEvent : System.Web.UI.Page
         sql = "delete from events";
         DBCommand.CommandText = sql;
         DBCommand.Connection = DBConn;
-        iRowsAffected = DBCommand.ExecuteNonQuery();
-        iRowsAffected.ToString();
+        DBCommand.ExecuteNonQuery();
 
         for(i=0;i<100;i++)
         {
@@ -118,8 +116,7 @@ public partial class RegisterEvent : System.Web.UI.Page
 
             DBCommand.CommandText = sql;
 
-            iRowsAffected = DBCommand.ExecuteNonQuery();
-            iRowsAffected.ToString();
+            DBCommand.ExecuteNonQuery();
         }
 
         DBConn.Close();
@@ -248,7 +245,7 @@ public partial class RegisterEvent : System.Web.UI.Page
             DBCommand.Parameters.AddWithValue("@EventParam3", param3);
             DBCommand.Parameters.AddWithValue("@EventParam4", param4);
             DBCommand.Connection = DBConn;
-            DBCommand.ExecuteNonQuery().ToString();
+            DBCommand.ExecuteNonQuery();
 
             // update the session state
 

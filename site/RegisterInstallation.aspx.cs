@@ -86,11 +86,7 @@ public partial class RegisterInstallation : System.Web.UI.Page
                 {
                     command.Parameters.AddWithValue("?", value);
                 }
-                Object result;
-
-                result = command.ExecuteNonQuery(); // Return value is the number of rows affected
-
-                result.ToString();
+                command.ExecuteNonQuery(); // Return value is the number of rows affected
 
 
                 command.Dispose();
@@ -124,11 +120,7 @@ public partial class RegisterInstallation : System.Web.UI.Page
             command.Connection = DBConnection;
             command.Parameters.AddWithValue("?", strProduct);
             command.Parameters.AddWithValue("?", strMachine);
-            Object result;
-
-            result = command.ExecuteNonQuery(); // Return value is the number of rows affected
-
-            result.ToString();
+            command.ExecuteNonQuery(); // Return value is the number of rows affected
         }
         finally
         {

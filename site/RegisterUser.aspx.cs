@@ -48,7 +48,7 @@ public partial class RegisterUser : System.Web.UI.Page
             dbcmd.Parameters.AddWithValue("@Domain", strDomainValues[0]);
 
             //Execute command
-            dbcmd.ExecuteNonQuery().ToString();
+            dbcmd.ExecuteNonQuery();
         }
         finally
         {

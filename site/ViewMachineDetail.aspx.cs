@@ -84,8 +84,8 @@ public class ViewMachineDetail : System.Web.UI.Page, IRequiresSessionState
         dsInstallations.ID = "dsInstallations";
         // The connection string and provider come from the "ESDBConnectionString" entry in
         // configuration, so both must be defined there.
-        dsInstallations.ConnectionString = Convert.ToString(ConnectionStringsExpressionBuilder.GetConnectionString("ESDBConnectionString"), System.Globalization.CultureInfo.CurrentCulture);
-        dsInstallations.ProviderName = Convert.ToString(ConnectionStringsExpressionBuilder.GetConnectionStringProviderName("ESDBConnectionString"), System.Globalization.CultureInfo.CurrentCulture);
+        dsInstallations.ConnectionString = ConnectionStringsExpressionBuilder.GetConnectionString("ESDBConnectionString");
+        dsInstallations.ProviderName = ConnectionStringsExpressionBuilder.GetConnectionStringProviderName("ESDBConnectionString");
         form1.Controls.Add(dsInstallations);
 
         form1.Controls.Add(new LiteralControl("\r\n    "));
