@@ -239,8 +239,8 @@ namespace JalriVia
 			}
 		}
 
-		// This is the part where we use the use the lable format delegate
-		// to determine the X lable text
+		// This is the part where we use the label format delegate
+		// to determine the X label text
 		internal string GetXLabel( Axis axis, DataPoint point )
 		{
 			// When a handler is attached its return value is used as is, not the Label it may have

@@ -17,7 +17,7 @@ namespace JalriVia
 		private double _bottom;
 		private bool   _isNull;
 
-		private Style _Style;
+		private Style _style;
 		
 		/// <summary>
 		/// A point made with no value is marked null, and its values stay at 0.
@@ -99,15 +99,15 @@ namespace JalriVia
 		// if so then use them otherwise reuse the series style
 		internal void Bind(Series series)
 		{
-			if(_Style == null || _Style == series.Style)
-				_Style = series.Style;
+			if(_style == null || _style == series.Style)
+				_style = series.Style;
 		}
 		
 		/// <summary>
 		/// This reads the field directly, because the Style getter would create a style and this
 		/// would always be true.
 		/// </summary>
-		internal bool HasStyle {get { return null != this._Style; }} 
+		internal bool HasStyle {get { return null != this._style; }} 
 	
 		public string	Label			{ get { return _label;	   }	 set { _label = value;   }}
 		public double	Value			{ get { return _val1;	   }	 set { _val1 = value;			}}
@@ -123,14 +123,14 @@ namespace JalriVia
 		{ 
 			get
 			{
-				if (_Style == null)
-					_Style = new Style();
+				if (_style == null)
+					_style = new Style();
 
-				return _Style;
+				return _style;
 			}			
 			set
 			{
-					_Style = value;
+					_style = value;
 			}	
 		}
 	

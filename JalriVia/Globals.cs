@@ -16,7 +16,7 @@ namespace JalriVia
 		/// </summary>
 		public const float DefaultBarWidth = 0.8f;
 
-		public const int LablePadding = 4;
+		public const int LabelPadding = 4;
 		public const int AxisPadding = 4;
 		public const int MinMajorXTickSpacing = 6;
 		public const int MinMinorYTickSpacing = 6;
@@ -41,8 +41,8 @@ namespace JalriVia
 		/// Resource strings are looked up by name, for example "indexOutOfRange" in
 		/// DataPointCollection.
 		/// </summary>
-		static ResourceManager stringMananger = new ResourceManager("jalriVia.resources", Assembly.GetExecutingAssembly());
-		public static ResourceManager StringManager {get { return stringMananger; }}
+		static ResourceManager stringManager = new ResourceManager("jalriVia.resources", Assembly.GetExecutingAssembly());
+		public static ResourceManager StringManager {get { return stringManager; }}
 		
 	private static byte[,,] _rawColorValues =
 		{

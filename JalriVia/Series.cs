@@ -269,10 +269,10 @@ namespace JalriVia
 			Assembly execAssem = Assembly.GetExecutingAssembly();
 			// A ChartType member maps by name onto a class in JalriVia.Charts, for example Bar
 			// maps to JalriVia.Charts.Bar. Renaming either one breaks creation.
-			string chatTypeName = "JalriVia.Charts." + type.ToString();
+			string chartTypeName = "JalriVia.Charts." + type.ToString();
 			try
 			{
-				Type chartType = execAssem.GetType( chatTypeName );
+				Type chartType = execAssem.GetType( chartTypeName );
 				Type[] paramTypes = { typeof( ChartEngine ), typeof( Series ) };
 
 				ConstructorInfo constructorInfo;

@@ -8,12 +8,12 @@ namespace JalriVia
 		/// <summary>
 		/// Holds the label text the handler may replace.
 		/// </summary>
-		private string _lable;
+		private string _label;
 
-		internal XLabelFormatArgs( string lable )
+		internal XLabelFormatArgs( string label )
 		{
 			// Starts as the data point's own label.
-			_lable = lable;
+			_label = label;
 		}
 
 		/// <summary>
@@ -21,8 +21,8 @@ namespace JalriVia
 		/// </summary>
 		public string Label
 		{
-			get{ return _lable; }
-			set{ _lable = value; }
+			get{ return _label; }
+			set{ _label = value; }
 		}
 	}
 }

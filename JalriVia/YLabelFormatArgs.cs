@@ -9,11 +9,11 @@ namespace JalriVia
 		/// <summary>
 		/// Preformatted text of Value; handlers may replace it.
 		/// </summary>
-		private string _lable;
+		private string _label;
 
 		internal YLabelFormatArgs( string svalue, double value )
 		{
-			_lable = svalue;
+			_label = svalue;
 			// The rounded numeric value behind the label, kept read-only.
 			_value = value;
 		}
@@ -23,8 +23,8 @@ namespace JalriVia
 		/// </summary>
 		public string Label
 		{
-			get{ return _lable; }
-			set{ _lable = value; }
+			get{ return _label; }
+			set{ _label = value; }
 		}
 
 		/// <summary>

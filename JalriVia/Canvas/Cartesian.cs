@@ -51,10 +51,10 @@ namespace JalriVia.Canvas
 			}
 			int halfLine = chart.YAxis.Font.Height / 2;
 			Rectangle plot = Rectangle.FromLTRB(
-				rect.Left + labelWidths[0] + Outside(chart.YAxis) + Globals.LablePadding,
+				rect.Left + labelWidths[0] + Outside(chart.YAxis) + Globals.LabelPadding,
 				rect.Top + halfLine,
-				rect.Right - (scales[1] != null ? labelWidths[1] + Outside(chart.SecondaryYAxis) + Globals.LablePadding : Globals.AxisPadding),
-				rect.Bottom - xLabelHeight - Outside(chart.XAxis) - Globals.LablePadding);
+				rect.Right - (scales[1] != null ? labelWidths[1] + Outside(chart.SecondaryYAxis) + Globals.LabelPadding : Globals.AxisPadding),
+				rect.Bottom - xLabelHeight - Outside(chart.XAxis) - Globals.LabelPadding);
 			if(plot.Width <= 0 || plot.Height <= 0)
 				return;
 
@@ -221,7 +221,7 @@ namespace JalriVia.Canvas
 				{
 					Label label = YLabel(chart, axis, TickValue(scale, i));
 					label.HorizontalAlign = side < 0 ? HorizontalAlign.Right : HorizontalAlign.Left;
-					label.Position = new PointF(x + side * (Outside(axis) + Globals.LablePadding), y);
+					label.Position = new PointF(x + side * (Outside(axis) + Globals.LabelPadding), y);
 					label.Draw(g);
 				}
 			}
@@ -251,7 +251,7 @@ namespace JalriVia.Canvas
 				Label label = XLabel(chart, i);
 				if(label == null)
 					continue;
-				label.Position = new PointF(plot.Left + (i + 0.5f) * slot, plot.Bottom + Outside(axis) + Globals.LablePadding);
+				label.Position = new PointF(plot.Left + (i + 0.5f) * slot, plot.Bottom + Outside(axis) + Globals.LabelPadding);
 				label.Draw(g);
 			}
 		}
