@@ -360,7 +360,7 @@ namespace JalriVia
 							_shadowObject.ApplyThemeFromXmlNode( eachNode );
 							break;
 						case "datalabelformat":
-							DataLabelFormat = Convert.ToString( eachNode.InnerText );
+							DataLabelFormat = eachNode.InnerText;
 							break;
 						case "showdatalabel":
 							ShowDataLabel = Convert.ToBoolean( eachNode.InnerText );
@@ -673,7 +673,7 @@ namespace JalriVia
 			for( int i = 0; i < lineColors.Length; i++ )
 			{
 				// Each style gets line width 2 and no parent style.
-				_defaultSeriesStyles[i] = new Style( (Style)null, lineColors[i], 2.0f, 
+				_defaultSeriesStyles[i] = new Style( null, lineColors[i], 2.0f, 
 					lineColors[i], fillColors != null? fillColors[i]: lineColors[i]);
 			}
 			_colorPalette = ColorPalette.Custom;

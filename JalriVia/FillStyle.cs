@@ -187,7 +187,7 @@ namespace JalriVia
                         // The alternate colour is passed first and the main colour second, so the
                         // bell shape puts the main colour in the middle and the alternate colour
                         // at both edges.
-                        LinearGradientBrush lgb = new LinearGradientBrush(rect, bgCol, fgCol, (float)0, false);
+                        LinearGradientBrush lgb = new LinearGradientBrush(rect, bgCol, fgCol, 0F, false);
                         // A bell shape with focus 0.5 and scale 1 peaks at the centre of the
                         // rectangle and fades fully to the edge colour on both sides.
                         lgb.SetSigmaBellShape(.5f, 1);
@@ -195,7 +195,7 @@ namespace JalriVia
                     }
                 case FillType.InnerFillHorizontal:
                     {
-                        LinearGradientBrush lgb = new LinearGradientBrush(rect, bgCol, fgCol, (float)90, false);
+                        LinearGradientBrush lgb = new LinearGradientBrush(rect, bgCol, fgCol, 90F, false);
                         lgb.SetSigmaBellShape(.5f, 1);
                         return lgb;
                     }

@@ -175,8 +175,7 @@ namespace JalriVia
 				{
 					// A solid swatch is filled with the series line colour rather than the style's
 					// brush.
-					Color color = lsp.style.LineColor;
-					Brush brush = new SolidBrush(color);
+					Brush brush = new SolidBrush(lsp.style.LineColor);
 					try
 					{
 						g.FillRectangle(brush, elRect);

@@ -97,7 +97,7 @@ namespace JalriVia
 	
 		public void CopyTo( Series[] array, int arrayIndex )
 		{
-			this.collection.Values.CopyTo( (Array) array, arrayIndex );
+			this.collection.Values.CopyTo( array, arrayIndex );
 		}
 
 
