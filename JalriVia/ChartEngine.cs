@@ -112,8 +112,8 @@ namespace JalriVia
 			ApplyTheme();
 
 			// Set after the theme, so these values replace any barwidth the default theme sets.
-			Padding = 10;
-			BarWidth = 0.8f;
+			Padding = Globals.DefaultPadding;
+			BarWidth = Globals.DefaultBarWidth;
 		}
 
 		#endregion
@@ -673,7 +673,7 @@ namespace JalriVia
 			for( int i = 0; i < lineColors.Length; i++ )
 			{
 				// Each style gets line width 2 and no parent style.
-				_defaultSeriesStyles[i] = new Style( null, lineColors[i], 2.0f, 
+				_defaultSeriesStyles[i] = new Style( null, lineColors[i], Globals.DefaultSeriesLineWidth, 
 					lineColors[i], fillColors != null? fillColors[i]: lineColors[i]);
 			}
 			_colorPalette = ColorPalette.Custom;

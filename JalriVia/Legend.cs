@@ -28,7 +28,7 @@ namespace JalriVia
 			_fill = new Style(_chart.CanvasStyle);
 			_customRect = Rectangle.Empty;
 			// The legend starts hidden, at the bottom.
-			this.Visible = false;
+			this.Visible = Globals.ShowLegendByDefault;
 			this.Position = Position.Bottom;
 		}
 
@@ -125,7 +125,7 @@ namespace JalriVia
 				l.Font = _fill.Font;
 				// Each item is a 10px swatch, a 2px gap, the label, and padding on both sides. The
 				// widest item sets the column width for all items.
-				maxWidth = Math.Max(maxWidth, l.GetWidth(g) + 10 + 2 + this._chart.Padding * 2);
+				maxWidth = Math.Max(maxWidth, l.GetWidth(g) + Globals.LegendBoxSize + Globals.LegendBoxPadding + this._chart.Padding * 2);
 			}
 
 			int numCols;
@@ -169,7 +169,7 @@ namespace JalriVia
 				int rowHeight = label.GetHeight(g);
 				int center = yOffset + rowHeight / 2;
 				// The swatch is a 10x10 box centred on the row's midline.
-				Rectangle elRect = new Rectangle(legendRect.Left + xOffset + this._chart.Padding, center - 5, 10, 10);
+				Rectangle elRect = new Rectangle(legendRect.Left + xOffset + this._chart.Padding, center - Globals.LegendBoxSize / 2, Globals.LegendBoxSize, Globals.LegendBoxSize);
 
 				if(lsp.solid)
 				{
@@ -209,7 +209,7 @@ namespace JalriVia
 					pen.Dispose();
 				}
 
-				label.Position = new Point(legendRect.Left + xOffset + 10 + this._chart.Padding + 2, center);
+				label.Position = new Point(legendRect.Left + xOffset + Globals.LegendBoxSize + this._chart.Padding + Globals.LegendBoxPadding, center);
 				label.VerticalAlign = VerticalAlign.Middle;
 				label.HorizontalAlign = HorizontalAlign.Left;
 
@@ -262,7 +262,7 @@ namespace JalriVia
 			{
 				Label label = new Label(lsp.label);
 				label.Font = _fill.Font;
-				maxWidth = Math.Max(maxWidth, label.GetWidth(g) + 10 + 2 + this._chart.Padding * 2);
+				maxWidth = Math.Max(maxWidth, label.GetWidth(g) + Globals.LegendBoxSize + Globals.LegendBoxPadding + this._chart.Padding * 2);
 				heightSum += label.GetHeight(g);
 			}
 

@@ -13,9 +13,9 @@ namespace JalriVia
 	{
 		public Shadow()
 		{
-            _visible = false;
-			_xOffset = 4;
-			_yOffset = 4;
+            _visible = Globals.ShowShadowByDefault;
+			_xOffset = Globals.DefaultShadowOffset;
+			_yOffset = Globals.DefaultShadowOffset;
 			_color = Globals.DefaultShadowColor;
 		}
 
@@ -70,7 +70,7 @@ namespace JalriVia
 			}
 		}
 
-		[DescriptionAttribute("Specifies if shadows should be drawn for charts"), NotifyParentPropertyAttribute(true), DefaultValue(false)]
+		[DescriptionAttribute("Specifies if shadows should be drawn for charts"), NotifyParentPropertyAttribute(true), DefaultValue(Globals.ShowShadowByDefault)]
 		public bool Visible
 		{
 			get{ return _visible;   }
@@ -84,7 +84,7 @@ namespace JalriVia
 			set{ this._color = value; }
 		}
 
-		[DescriptionAttribute("Shadow Offset in X"), NotifyParentPropertyAttribute(true), DefaultValue(4)]
+		[DescriptionAttribute("Shadow Offset in X"), NotifyParentPropertyAttribute(true), DefaultValue(Globals.DefaultShadowOffset)]
 		public int XOffset
 		{
 			get{ return this._xOffset; }
@@ -98,7 +98,7 @@ namespace JalriVia
 			}
 		}
 
-		[DescriptionAttribute("Shadow Offset in Y"), NotifyParentPropertyAttribute(true), DefaultValue(4)]
+		[DescriptionAttribute("Shadow Offset in Y"), NotifyParentPropertyAttribute(true), DefaultValue(Globals.DefaultShadowOffset)]
 		public int YOffset
 		{
 			get{ return this._yOffset;}
