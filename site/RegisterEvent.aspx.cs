@@ -83,7 +83,7 @@ public partial class RegisterEvent : System.Web.UI.Page
         System.Random r = new System.Random();
 
         // do a bunch of inserts with random data
-        string[] aryMachineID = {"HostExplorer", "CSS", "HDW", "FTP"};
+        string[] aryComponentID = {"HostExplorer", "CSS", "HDW", "FTP"};
         string[] aryEventID = {"connect", "disconnect", "startsession", "endsession", "startproduct", "endproduct"};
         int i;
 
@@ -102,7 +102,7 @@ public partial class RegisterEvent : System.Web.UI.Page
         {
             sql = "INSERT INTO Events (UserID, ComponentID, EventID, EventParam1, EventParam2, EventParam3, EventParam4, EventTime) VALUES (";
             sql = sql + "'Me',";
-            sql = sql + "'" + aryMachineID[r.Next(0, aryMachineID.Length)] + "',";
+            sql = sql + "'" + aryComponentID[r.Next(0, aryComponentID.Length)] + "',";
             sql = sql + "'" + aryEventID[r.Next(0, aryEventID.Length)] + "',";
             sql = sql + "'" + r.Next() + "',";
             sql = sql + "'" + r.Next() + "',";

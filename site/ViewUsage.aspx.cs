@@ -137,7 +137,7 @@ public class ViewUsage : System.Web.UI.Page, IRequiresSessionState
         System.Data.Odbc.OdbcCommand myCommand = new System.Data.Odbc.OdbcCommand();
         System.Data.Odbc.OdbcDataReader myReader = null;
 
-        DateTime dtStructureTime = dtStart;
+        DateTime dtSliceTime = dtStart;
 
         do
         {
@@ -152,8 +152,8 @@ public class ViewUsage : System.Web.UI.Page, IRequiresSessionState
 			        con.Open();
 			        myCommand = new System.Data.Odbc.OdbcCommand(s, con);
 			        myCommand.Parameters.AddWithValue("@ComponentId", strComponentId ?? String.Empty);
-			        myCommand.Parameters.AddWithValue("@DtStart", ESDBConnection.TimeAsString(dtStructureTime));
-			        myCommand.Parameters.AddWithValue("@DtEnd", ESDBConnection.TimeAsString(dtStructureTime));
+			        myCommand.Parameters.AddWithValue("@DtStart", ESDBConnection.TimeAsString(dtSliceTime));
+			        myCommand.Parameters.AddWithValue("@DtEnd", ESDBConnection.TimeAsString(dtSliceTime));
 			        myReader = myCommand.ExecuteReader();
 
 			        int Count = 0;
@@ -164,8 +164,8 @@ public class ViewUsage : System.Web.UI.Page, IRequiresSessionState
 			        // is cleared.
 			        if ((Count > 0) || (false == checkboxOmitEmptySlices.Checked))// we display all zeroes, because the toggle is false
 			        {
-				        AddRow(tableReport, dtStructureTime.ToString(), Count.ToString());
-				        chartUsage.Series[0].Data.Add(new DataPoint(Count, dtStructureTime.ToShortTimeString()));
+				        AddRow(tableReport, dtSliceTime.ToString(), Count.ToString());
+				        chartUsage.Series[0].Data.Add(new DataPoint(Count, dtSliceTime.ToShortTimeString()));
 			        }
 				}
 		        finally
@@ -182,8 +182,8 @@ public class ViewUsage : System.Web.UI.Page, IRequiresSessionState
 
         	// The do-while always queries the start instant once, then stops after passing the end
         	// time or the present.
-        	dtStructureTime = dtStructureTime.AddSeconds(Interval);
-        } while ((dtStructureTime <= dtEnd) && (dtStructureTime <= DateTime.Now));
+        	dtSliceTime = dtSliceTime.AddSeconds(Interval);
+        } while ((dtSliceTime <= dtEnd) && (dtSliceTime <= DateTime.Now));
     }
 
     #region accessory functions for bullshitting with the busy box
